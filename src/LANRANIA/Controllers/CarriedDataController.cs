@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+using Common;
+using log4net;
+using Bll;
+using BDU.LittleQuarterInfo;
+using LANRANIA.App_Code;
+using System.Web.Script.Serialization;
+using Newtonsoft.Json;
+
+namespace LANRANIA.Controllers
+{
+    public class CarriedDataController : Controller
+    {
+         private static readonly ILog _logger = LogManager.GetLogger(typeof(CarriedDataController));
+
+        //
+        // GET: /CarriedData/
+
+        public ActionResult CarriedData_Views()
+        {
+            try
+            {
+                 //   绑定小区信息
+                ViewData["AREA_CODE"] = new SelectList((System.Collections.IEnumerable)ActionCommon.ParamRelevanceCompanysDDList("ROOM_AREAS", "AREA_CODE", "AREA_NAME", " AND AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=" + Session["UserID"].ToString() + ")")
+                   , "Value", "Text");
+            }
+            catch (Exception ex)
+            {
+                _logger.Error(string.Format("Method name is {0}", "RoomBuildingsInfo"), ex);
+                return RedirectToAction("ErrorPage", "Error");
+            }
+
+            return View();
+        }
+
+        /// <summary>
+        /// 小区结转
+        /// </summary>
+        /// <param name="collection"></param>
+        /// <returns></returns>
+        public String CarrryDataMethod(FormCollection collection)
+        {
+            Result bd = new Result();
+            bd.Flag = false;
+            try
+            {
+                string AreaStr = string.Empty;
+                string date = string.Empty;
+                string carrydate = "0";
+                string nochargevalue = "0";
+                if (collection.GetValue("areacode").AttemptedValue != null)
+                {
+                    AreaStr = collection.GetValue("areacode").AttemptedValue.ToString();
+                }
+                if (collection.GetValue("carrydate").AttemptedValue != null)
+                {
+                    date =(collection.GetValue("carrydate").AttemptedValue.ToString());
+                }
+                if (collection.GetValue("value").AttemptedValue != null)
+                {
+                    carrydate = (collection.GetValue("value").AttemptedValue.ToString());
+                }
+                if (collection.GetValue("nochargevalue") != null)
+                {
+                    nochargevalue = (collection.GetValue("nochargevalue").AttemptedValue.ToString());
+                }
+
+                bd.Flag = CommonBll.IBLLCarriedData.ByidCarriedData(carrydate, date, AreaStr, nochargevalue);
+                return JsonConvert.SerializeObject(bd);
+            }
+            catch (Exception e)
+            {
+                _logger.Error(string.Format("Method name is {0}", "CarrryDataMethod"), e);
+                return "{totalProperty:0,root:[]}";
+            }
+        }
+        public ActionResult GetCarryCount(FormCollection collection)
+        {
+            Result bb = new Result();
+            bb.Flag= false;
+            try
+            {
+                string GetCountOfhouseType="0";
+                string AreaStr = string.Empty;
+                string date = string.Empty;
+
+             if (collection.GetValue("areacode").AttemptedValue != null)
+                {
+                    AreaStr = collection.GetValue("areacode").AttemptedValue.ToString();
+                }
+                if (collection.GetValue("carrydate").AttemptedValue != null)
+                {
+                    date = (collection.GetValue("carrydate").AttemptedValue.ToString());
+                }
+                GetCountOfhouseType = CommonBll.IBLLCarriedData.Get_roomCount(AreaStr);
+              return  Json("{'totalCount':"+GetCountOfhouseType+"}");
+
+            }
+            catch(Exception e)
+            {
+                _logger.Error(string.Format("Method name is {0}", "CarrryDataMethod"), e);
+                return Json(bb);
+            }
+
+        }
+
+
+    }
+}

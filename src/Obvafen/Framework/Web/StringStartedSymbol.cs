@@ -1,0 +1,8 @@
+namespace Obvafen.Framework.Web
+{
+    public enum StringStartedSymbol
+    {
+        SingleQuotes,
+        DoubleQuotes
+    }
+}
