@@ -275,6 +275,7 @@ namespace LANRANIA.Controllers
                 }
                 string pwd = HttpUtility.UrlDecode(collection.GetValue("operPw").AttemptedValue.ToString());
                 result = OM.OperatorMethod.operPwInsert(Session["UserID"].ToString(), Common.DEncrypt.DEncrypt.Encrypt(pwd));
+                if (result.Flag) Session["UserPw"] = Common.DEncrypt.DEncrypt.Encrypt(pwd);
             }
             catch (Exception ex)
             {

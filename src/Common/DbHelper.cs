@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using MySqlConnector;
+
+namespace Common
+{
+    /// <summary>
+    /// 数据访问：参数化 SQL（@p0、@p1 ...）与按实体反射的增改
+    /// </summary>
+    public static class DbHelper
+    {
+        public static MySqlConnection Open()
+        {
+            MySqlConnection conn = new MySqlConnection(PubConstant.ConnectionString);
+            conn.Open();
+            using (MySqlCommand cmd = new MySqlCommand("SET sql_mode='MSSQL'", conn))
+            {
+                cmd.ExecuteNonQuery();
+            }
+            return conn;
+        }
+
+        private static MySqlCommand Command(MySqlConnection conn, string sql, object[] values)
+        {
+            MySqlCommand cmd = new MySqlCommand(sql, conn);
+            for (int i = 0; i < values.Length; i++)
+            {
+                cmd.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+            }
+            return cmd;
+        }
+
+        public static DataTable Query(string sql, params object[] values)
+        {
+            using (MySqlConnection conn = Open())
+            using (MySqlDataAdapter da = new MySqlDataAdapter(Command(conn, sql, values)))
+            {
+                DataTable table = new DataTable();
+                da.Fill(table);
+                return table;
+            }
+        }
+
+        public static int Execute(string sql, params object[] values)
+        {
+            using (MySqlConnection conn = Open())
+            {
+                return Command(conn, sql, values).ExecuteNonQuery();
+            }
+        }
+
+        public static object Scalar(string sql, params object[] values)
+        {
+            using (MySqlConnection conn = Open())
+            {
+                return Command(conn, sql, values).ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// 分页查询：表0为第 indexPage 页（从1起）的数据，表1为总条数
+        /// </summary>
+        public static DataSet Page(string sql, string orderBy, int indexPage, int pageSize, params object[] values)
+        {
+            DataSet set = new DataSet();
+            object[] pageValues = values.Concat(new object[] { pageSize, (Math.Max(indexPage, 1) - 1) * pageSize }).ToArray();
+            set.Tables.Add(Query("SELECT * FROM (" + sql + ") T ORDER BY " + orderBy + " LIMIT @p" + values.Length + " OFFSET @p" + (values.Length + 1), pageValues));
+            set.Tables.Add(Query("SELECT COUNT(*) FROM (" + sql + ") T", values));
+            return set;
+        }
+
+        /// <summary>
+        /// 行转为实体，列名即属性名，NULL 为空串
+        /// </summary>
+        public static List<T> ToList<T>(DataTable table) where T : new()
+        {
+            List<T> list = new List<T>();
+            foreach (DataRow dr in table.Rows)
+            {
+                T item = new T();
+                foreach (PropertyInfo p in typeof(T).GetProperties())
+                {
+                    if (table.Columns.Contains(p.Name))
+                        p.SetValue(item, Convert.ChangeType(dr[p.Name] == DBNull.Value ? "" : Josn.Text(dr[p.Name]), p.PropertyType), null);
+                }
+                list.Add(item);
+            }
+            return list;
+        }
+
+        private static bool IsEmpty(object value)
+        {
+            return value == null || value.ToString() == "" || (value is int && (int)value <= 0);
+        }
+
+        /// <summary>
+        /// 插入实体的非空属性；主键为空时由数据库生成，返回新主键
+        /// </summary>
+        public static long Insert(string table, object entity, string key)
+        {
+            List<PropertyInfo> props = entity.GetType().GetProperties()
+                .Where(p => p.GetValue(entity, null) != null && !(p.Name == key && IsEmpty(p.GetValue(entity, null)))).ToList();
+            string sql = "INSERT INTO " + table + " (" + string.Join(",", props.Select(p => p.Name)) + ") VALUES ("
+                + string.Join(",", props.Select((p, i) => "@p" + i)) + "); SELECT LAST_INSERT_ID();";
+            return Convert.ToInt64(Scalar(sql, props.Select(p => p.GetValue(entity, null)).ToArray()));
+        }
+
+        /// <summary>
+        /// 按主键更新实体的非空属性
+        /// </summary>
+        public static int Update(string table, object entity, string key)
+        {
+            List<PropertyInfo> props = entity.GetType().GetProperties()
+                .Where(p => p.Name != key && p.GetValue(entity, null) != null).ToList();
+            string sql = "UPDATE " + table + " SET " + string.Join(",", props.Select((p, i) => p.Name + "=@p" + i))
+                + " WHERE " + key + "=@p" + props.Count;
+            return Execute(sql, props.Select(p => p.GetValue(entity, null)).Concat(new[] { entity.GetType().GetProperty(key).GetValue(entity, null) }).ToArray());
+        }
+    }
+}

@@ -1,0 +1,77 @@
+// The one shared script: posts forms by XHR, reads answers leniently, shows results,
+// renders {totalProperty,root} stores as paged tables and hides forbidden buttons.
+function parseAnswer(text) {
+    try { return JSON.parse(text); } catch (e) { }
+    try { return eval('(' + text + ')'); } catch (e) { }
+    return text;
+}
+
+function post(url, fields, callback) {
+    var xhr = new XMLHttpRequest(), parts = [];
+    for (var k in fields) parts.push(encodeURIComponent(k) + '=' + encodeURIComponent(fields[k] == null ? '' : fields[k]));
+    xhr.open('POST', url, true);
+    xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded; charset=UTF-8');
+    xhr.onload = function () { if (callback) callback(parseAnswer(xhr.responseText), xhr.responseText); };
+    xhr.send(parts.join('&'));
+}
+
+// The fields of a form as an object; names listed in encodeTwice are sent URL-encoded once more,
+// for the controllers that UrlDecode what ASP.NET has already decoded.
+function formFields(form, encodeTwice) {
+    var fields = {};
+    for (var i = 0; i < form.elements.length; i++) {
+        var el = form.elements[i];
+        if (!el.name || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
+        fields[el.name] = encodeTwice ? encodeURIComponent(el.value) : el.value;
+    }
+    return fields;
+}
+
+function showResult(r) {
+    var box = document.getElementById('message');
+    var text = r && r.ErrorMsg ? r.ErrorMsg : (r && r.Flag ? '操作成功' : (typeof r == 'string' ? r : '操作失败'));
+    if (box) box.innerHTML = text; else alert(text);
+    return r && r.Flag;
+}
+
+// Renders a store into the element with the given id; paging posts indexPage again.
+function grid(id, url, fields, indexPage, onRow) {
+    fields = fields || {};
+    fields.indexPage = indexPage || 1;
+    post(url, fields, function (store) {
+        var el = document.getElementById(id), rows = (store && store.root) || [], html = '<table border="1" cellspacing="0"><tr>';
+        var cols = rows.length ? Object.keys(rows[0]) : [];
+        for (var c = 0; c < cols.length; c++) html += '<th>' + cols[c] + '</th>';
+        html += (onRow ? '<th></th>' : '') + '</tr>';
+        for (var r = 0; r < rows.length; r++) {
+            html += '<tr>';
+            for (var c2 = 0; c2 < cols.length; c2++) html += '<td>' + rows[r][cols[c2]] + '</td>';
+            html += (onRow ? '<td>' + onRow(rows[r]) + '</td>' : '') + '</tr>';
+        }
+        var total = (store && store.totalProperty) || 0, pages = Math.max(1, Math.ceil(total / 15)), page = fields.indexPage;
+        html += '</table><div>共 ' + total + ' 条 第 ' + page + '/' + pages + ' 页 ';
+        if (page > 1) html += '<a href="#" onclick="return gridPage(\'' + id + '\',' + (page - 1) + ')">上一页</a> ';
+        if (page < pages) html += '<a href="#" onclick="return gridPage(\'' + id + '\',' + (page + 1) + ')">下一页</a>';
+        el.innerHTML = html + '</div>';
+        el.gridArgs = [id, url, fields, page, onRow];
+        hideButtons(document.body.getAttribute('data-hide'));
+    });
+}
+
+function gridPage(id, page) {
+    var a = document.getElementById(id).gridArgs;
+    grid(a[0], a[1], a[2], page, a[4]);
+    return false;
+}
+
+// Session["Fun_Button"]: "@"-joined element ids the user may not use.
+function hideButtons(list) {
+    var ids = (list || '').split('@');
+    for (var i = 0; i < ids.length; i++) {
+        if (!ids[i]) continue;
+        var els = document.querySelectorAll('[id="' + ids[i] + '"]');
+        for (var j = 0; j < els.length; j++) els[j].style.display = 'none';
+    }
+}
+
+document.addEventListener('DOMContentLoaded', function () { hideButtons(document.body.getAttribute('data-hide')); });

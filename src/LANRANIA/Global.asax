@@ -1,0 +1,1 @@
+<%@ Application Inherits="LANRANIA.MvcApplication" Language="C#" %>

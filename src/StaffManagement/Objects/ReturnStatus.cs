@@ -1,0 +1,7 @@
+namespace StaffManagement.Objects
+{
+    public class ReturnStatus
+    {
+        public bool Status { get; set; }
+    }
+}

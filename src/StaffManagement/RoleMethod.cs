@@ -1,0 +1,9 @@
+namespace StaffManagement
+{
+    /// <summary>
+    /// 角色
+    /// </summary>
+    public class RoleMethod
+    {
+    }
+}
