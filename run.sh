@@ -8,9 +8,9 @@ export MONO_IOMAP=all
 
 database() {
   mysqladmin ping >/dev/null 2>&1 || service mariadb start >/dev/null
-  mysql -e "CREATE USER IF NOT EXISTS 'lanrania'@'localhost' IDENTIFIED BY 'lanrania';
-            GRANT ALL ON lanrania.* TO 'lanrania'@'localhost';
-            GRANT ALL ON lanrania_test.* TO 'lanrania'@'localhost';
+  mysql -e "CREATE USER IF NOT EXISTS 'lanrania'@'%' IDENTIFIED BY 'lanrania';
+            GRANT ALL ON lanrania.* TO 'lanrania'@'%';
+            GRANT ALL ON lanrania_test.* TO 'lanrania'@'%';
             CREATE DATABASE IF NOT EXISTS lanrania_test CHARACTER SET utf8mb4;"
 }
 

@@ -54,7 +54,7 @@ CREATE TABLE ROOM_AREAS (
   AREA_NAME VARCHAR(100) NOT NULL
 );
 
--- admin / aaa111 (DEncrypt.Encrypt), the reserved role 1 holding every function
+-- admin / aaa111 (DEncrypt.Encrypt), a super administrator (type 0: every function) in the reserved role 1
 INSERT INTO POWER_OPERATORS (OPER_ID, OPER_CODE, OPER_NAME, OPER_PW, OPER_TYPE, OPER_IS_USE, OPER_PRAENT_ID)
 VALUES (1, 'admin', '系统管理员', 'Ff5NabM4iJ0=', '0', '1', 0);
 INSERT INTO POWER_ROLES (ROLE_ID, ROLE_NAME, ROLE_IS_USE, OPER_ID) VALUES (1, '超级管理员', '1', 1);
@@ -62,7 +62,12 @@ INSERT INTO POWER_ROLE_ASSIGN (ROLE_ID, OPER_ID) VALUES (1, 1);
 
 -- menu: captions under ROOT, screens (href=) under a caption, buttons (id=) under a screen
 INSERT INTO POWER_FUNCTIONS (FUNC_ID, NODE_ID, PARENT_ID, MENU_TEXT, MENU_VALUE, MENU_IS_USE, MENU_SORT) VALUES
-(1, '系统管理', 'ROOT', '系统管理', 'href=#', '1', 1);
+(1, '系统管理', 'ROOT', '系统管理', 'href=#', '1', 90),
+(2, 'Module', '系统管理', '模块功能管理', 'href=/StaffManagement/Module', '1', 1),
+(3, 'Operator', '系统管理', '操作员管理', 'href=/StaffManagement/Operator', '1', 2),
+(4, 'Role', '系统管理', '角色管理', 'href=/StaffManagement/Role', '1', 3),
+(5, 'Module_Edit', 'Module', '修改模块功能', 'id=Module_Edit', '1', 1),
+(6, 'Module_Del', 'Module', '删除模块功能', 'id=Module_Del', '1', 2),
+(7, 'Role_Edit', 'Role', '修改角色', 'id=Role_Edit', '1', 1);
 
-INSERT INTO POWER_ROLE_FUNCTIONS (ROLE_ID, FUNC_ID) SELECT 1, FUNC_ID FROM POWER_FUNCTIONS;
 INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT AREA_CODE, 1 FROM ROOM_AREAS;

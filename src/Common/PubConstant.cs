@@ -5,11 +5,8 @@ namespace Common
     public class PubConstant
     {
         /// <summary>
-        /// 数据库连接字符串（Web.config 的 appSettings）
+        /// 数据库连接字符串（Web.config 的 appSettings），启动时读一次
         /// </summary>
-        public static string ConnectionString
-        {
-            get { return ConfigurationManager.AppSettings["ConnectionString"]; }
-        }
+        public static readonly string ConnectionString = ConfigurationManager.AppSettings["ConnectionString"];
     }
 }

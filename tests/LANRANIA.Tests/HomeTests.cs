@@ -20,6 +20,7 @@ namespace LANRANIA.Tests
             FakeSession session = Admin();
             Assert.Equal("[系统超级管理员]", session["User_Msg"]);
             Assert.Equal("1", session["User_LOGIN_ONCE"]);
+            Assert.Contains("<a href=\"/StaffManagement/Operator\">操作员管理</a>", (string)session["Main_Menu"]);
             session = Admin();
             Assert.Equal("2", session["User_LOGIN_ONCE"]);
             Assert.NotEqual("", session["User_LAST_TIME"]);

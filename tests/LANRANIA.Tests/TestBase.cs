@@ -46,6 +46,11 @@ namespace LANRANIA.Tests
     /// </summary>
     public abstract class TestBase
     {
+        static TestBase()
+        {
+            log4net.Config.BasicConfigurator.Configure();
+        }
+
         protected TestBase()
         {
             string database = new MySqlConnector.MySqlConnectionStringBuilder(PubConstant.ConnectionString).Database;
@@ -53,10 +58,18 @@ namespace LANRANIA.Tests
                 + File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
         }
 
-        protected T Open<T>(T controller, FakeSession session = null) where T : Controller
+        /// <summary>
+        /// Joins the controller to a context; pairs are Request.Form fields, "?name" pairs query values.
+        /// </summary>
+        protected T Open<T>(T controller, FakeSession session = null, params string[] pairs) where T : Controller
         {
             FakeContext context = new FakeContext();
             if (session != null) context.FakeSession = session;
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                if (pairs[i].StartsWith("?")) context.FakeRequest.QueryValues.Add(pairs[i].Substring(1), pairs[i + 1]);
+                else context.FakeRequest.FormValues.Add(pairs[i], pairs[i + 1]);
+            }
             controller.ControllerContext = new ControllerContext(context, new RouteData(), controller);
             return controller;
         }
@@ -71,6 +84,12 @@ namespace LANRANIA.Tests
         protected static T Data<T>(ActionResult result)
         {
             return (T)((JsonResult)result).Data;
+        }
+
+        protected static void Ok(ActionResult result)
+        {
+            Result r = Data<Result>(result);
+            Assert.True(r.Flag, r.ErrorMsg);
         }
 
         /// <summary>
