@@ -1,3 +1,5 @@
+using Bll.BaseParameters;
+using Bll.CommunityInfo;
 using Bll.LittleQuarterInfo;
 
 namespace Bll
@@ -8,5 +10,7 @@ namespace Bll
     public static class CommonBll
     {
         public static readonly BLL_LittleQuarterInfo ILittleQuarterInfo = new BLL_LittleQuarterInfo();
+        public static readonly BLL_BaseParameter IBaseParameter = new BLL_BaseParameter();
+        public static readonly BLL_CommunityInfo ICommunityInfo = new BLL_CommunityInfo();
     }
 }

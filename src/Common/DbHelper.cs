@@ -119,5 +119,50 @@ namespace Common
                 + " WHERE " + key + "=@p" + props.Count;
             return Execute(sql, props.Select(p => p.GetValue(entity, null)).Concat(new[] { entity.GetType().GetProperty(key).GetValue(entity, null) }).ToArray());
         }
+    
+        /// <summary>
+        /// 实体对应的表：类名去掉 BDU_
+        /// </summary>
+        public static string TableOf(Type type)
+        {
+            return type.Name.StartsWith("BDU_") ? type.Name.Substring(4) : type.Name;
+        }
+
+        /// <summary>
+        /// 实体的主键：标有 [Primary] 的属性
+        /// </summary>
+        public static string KeyOf(Type type)
+        {
+            return type.GetProperties().First(p => p.IsDefined(typeof(PrimaryAttribute), false)).Name;
+        }
+
+        public static long Insert(object entity)
+        {
+            return Insert(TableOf(entity.GetType()), entity, KeyOf(entity.GetType()));
+        }
+
+        public static int Update(object entity)
+        {
+            return Update(TableOf(entity.GetType()), entity, KeyOf(entity.GetType()));
+        }
+
+        /// <summary>
+        /// 按实体主键查一行
+        /// </summary>
+        public static DataTable Select(object entity)
+        {
+            string key = KeyOf(entity.GetType());
+            return Query("SELECT * FROM " + TableOf(entity.GetType()) + " WHERE " + key + "=@p0", entity.GetType().GetProperty(key).GetValue(entity, null));
+        }
+
+        /// <summary>
+        /// 删除主键在 ids（逗号分隔）中的行
+        /// </summary>
+        public static int Delete(string table, string key, string ids)
+        {
+            object[] values = ids.Split(',').Where(id => id.Trim() != "").Select(id => (object)id.Trim()).ToArray();
+            if (values.Length == 0) return 0;
+            return Execute("DELETE FROM " + table + " WHERE " + key + " IN (" + string.Join(",", values.Select((v, i) => "@p" + i)) + ")", values);
+        }
     }
 }

@@ -22,22 +22,23 @@ namespace LANRANIA.Tests
         public void FunctionsAreListedSearchedAddedEditedAndDeleted()
         {
             FakeSession admin = Admin();
-            Assert.Equal("7", ((ViewResult)Open(new StaffManagementController(), admin).Module()).ViewData["ListCount"]);
+            Assert.Equal(DbHelper.Scalar("SELECT COUNT(*) FROM POWER_FUNCTIONS").ToString(), ((ViewResult)Open(new StaffManagementController(), admin).Module()).ViewData["ListCount"]);
             Assert.Equal("1", ((ViewResult)Open(new StaffManagementController(), admin, "Node_ID", "Module").Module()).ViewData["ListCount"]);
             Assert.Equal("3", ((ViewResult)Open(new StaffManagementController(), admin, "Node_ID", "Module", "Node_ID_Checkbox", "E").Module()).ViewData["ListCount"]);
-            Assert.Equal(8, ((ViewResult)Open(new StaffManagementController(), admin).Module_Add()).ViewData["MAX"]);
+            string max = ((ViewResult)Open(new StaffManagementController(), admin).Module_Add()).ViewData["MAX"].ToString();
+            Assert.Equal(DbHelper.Scalar("SELECT MAX(FUNC_ID) + 1 FROM POWER_FUNCTIONS").ToString(), max);
 
-            Assert.Equal("保存失败，填写数据不合法或为空", Message(Open(new StaffManagementController(), admin, Function("8", "Same", "Same")).Module_Save()));
-            Assert.Equal("保存失败，填写数据不合法或为空", Message(Open(new StaffManagementController(), admin, Function("8", "Test", "系统管理", "")).Module_Save()));
-            Assert.StartsWith("保存成功", Message(Open(new StaffManagementController(), admin, Function("8", "Test", "系统管理")).Module_Save()));
+            Assert.Equal("保存失败，填写数据不合法或为空", Message(Open(new StaffManagementController(), admin, Function(max, "Same", "Same")).Module_Save()));
+            Assert.Equal("保存失败，填写数据不合法或为空", Message(Open(new StaffManagementController(), admin, Function(max, "Test", "系统管理", "")).Module_Save()));
+            Assert.StartsWith("保存成功", Message(Open(new StaffManagementController(), admin, Function(max, "Test", "系统管理")).Module_Save()));
             Assert.Equal("测试", ((ViewResult)Open(new StaffManagementController(), admin).Module_Show("Test")).ViewData["MENU_TEXT"]);
-            Assert.Equal("修改成功", Message(Open(new StaffManagementController(), admin, Function("8", "Test", "系统管理", "改过")).Module_UpDate()));
+            Assert.Equal("修改成功", Message(Open(new StaffManagementController(), admin, Function(max, "Test", "系统管理", "改过")).Module_UpDate()));
             Assert.Equal("改过", ((ViewResult)Open(new StaffManagementController(), admin).Module_Edit("Test")).ViewData["MENU_TEXT"]);
 
-            DbHelper.Execute("INSERT INTO POWER_ROLE_FUNCTIONS (ROLE_ID, FUNC_ID) VALUES (1, 8)");
-            Assert.Equal("模块功能已被使用或发生异常，删除失败", Message(Open(new StaffManagementController(), admin, Function("8", "Test", "系统管理")).Module_RunDel()));
+            DbHelper.Execute("INSERT INTO POWER_ROLE_FUNCTIONS (ROLE_ID, FUNC_ID) VALUES (1, @p0)", max);
+            Assert.Equal("模块功能已被使用或发生异常，删除失败", Message(Open(new StaffManagementController(), admin, Function(max, "Test", "系统管理")).Module_RunDel()));
             DbHelper.Execute("DELETE FROM POWER_ROLE_FUNCTIONS");
-            Assert.Equal("删除成功", Message(Open(new StaffManagementController(), admin, Function("8", "Test", "系统管理")).Module_RunDel()));
+            Assert.Equal("删除成功", Message(Open(new StaffManagementController(), admin, Function(max, "Test", "系统管理")).Module_RunDel()));
         }
 
         [Fact]

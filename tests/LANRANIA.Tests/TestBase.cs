@@ -27,6 +27,8 @@ namespace LANRANIA.Tests
     {
         public NameValueCollection FormValues = new NameValueCollection();
         public NameValueCollection QueryValues = new NameValueCollection();
+        public HttpCookieCollection CookieValues = new HttpCookieCollection();
+        public override HttpCookieCollection Cookies { get { return CookieValues; } }
         public override NameValueCollection Form { get { return FormValues; } }
         public override NameValueCollection QueryString { get { return QueryValues; } }
         public override string this[string key] { get { return QueryValues[key] ?? FormValues[key]; } }
