@@ -1,4 +1,5 @@
 using Bll.BaseParameters;
+using Bll.BuildingManage;
 using Bll.CommunityInfo;
 using Bll.LittleQuarterInfo;
 
@@ -12,5 +13,6 @@ namespace Bll
         public static readonly BLL_LittleQuarterInfo ILittleQuarterInfo = new BLL_LittleQuarterInfo();
         public static readonly BLL_BaseParameter IBaseParameter = new BLL_BaseParameter();
         public static readonly BLL_CommunityInfo ICommunityInfo = new BLL_CommunityInfo();
+        public static readonly BLL_BuildingManage IBuildingManage = new BLL_BuildingManage();
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -28,18 +29,59 @@ namespace LANRANIA.Tests
         public NameValueCollection FormValues = new NameValueCollection();
         public NameValueCollection QueryValues = new NameValueCollection();
         public HttpCookieCollection CookieValues = new HttpCookieCollection();
+        public FakeFiles FileValues = new FakeFiles();
         public override HttpCookieCollection Cookies { get { return CookieValues; } }
+        public override HttpFileCollectionBase Files { get { return FileValues; } }
         public override NameValueCollection Form { get { return FormValues; } }
         public override NameValueCollection QueryString { get { return QueryValues; } }
         public override string this[string key] { get { return QueryValues[key] ?? FormValues[key]; } }
+    }
+
+    public class FakeFile : HttpPostedFileBase
+    {
+        public string Name;
+        public byte[] Bytes;
+        public override string FileName { get { return Name; } }
+        public override int ContentLength { get { return Bytes.Length; } }
+        public override void SaveAs(string filename) { File.WriteAllBytes(filename, Bytes); }
+    }
+
+    public class FakeFiles : HttpFileCollectionBase
+    {
+        public List<FakeFile> Items = new List<FakeFile>();
+        public override System.Collections.IEnumerator GetEnumerator() { return Items.Select(f => f.Name).GetEnumerator(); }
+        public override HttpPostedFileBase this[string name] { get { return Items.First(f => f.Name == name); } }
+    }
+
+    public class FakeResponse : HttpResponseBase
+    {
+        // a real response's cookies, which it makes as they are asked for
+        public HttpCookieCollection CookieValues = new HttpResponse(TextWriter.Null).Cookies;
+        public override HttpCookieCollection Cookies { get { return CookieValues; } }
+    }
+
+    /// <summary>
+    /// Server.MapPath maps the site's folders below the test's own folder.
+    /// </summary>
+    public class FakeServer : HttpServerUtilityBase
+    {
+        public override string MapPath(string path)
+        {
+            string full = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path.TrimStart('/'));
+            Directory.CreateDirectory(full);
+            return full;
+        }
     }
 
     public class FakeContext : HttpContextBase
     {
         public FakeSession FakeSession = new FakeSession();
         public FakeRequest FakeRequest = new FakeRequest();
+        public FakeResponse FakeResponse = new FakeResponse();
         public override HttpSessionStateBase Session { get { return FakeSession; } }
         public override HttpRequestBase Request { get { return FakeRequest; } }
+        public override HttpResponseBase Response { get { return FakeResponse; } }
+        public override HttpServerUtilityBase Server { get { return new FakeServer(); } }
     }
 
     /// <summary>

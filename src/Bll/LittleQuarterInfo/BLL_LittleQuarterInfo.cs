@@ -1,5 +1,4 @@
 using System.Data;
-using System.Web;
 using BDU.LittleQuarterInfo;
 using Common;
 
@@ -64,7 +63,7 @@ namespace Bll.LittleQuarterInfo
         {
             long areaCode = DbHelper.Insert(area);
             DbHelper.Execute("INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT @p0, OPER_ID FROM POWER_OPERATORS WHERE OPER_TYPE='0'", areaCode);
-            SavePhotos(areaCode, images);
+            Photos.Save("ROOM_AREAS_PHOTO", "AREA_CODE", areaCode, images);
             return new Result { Flag = true, ErrorMsg = "小区信息保存成功！" };
         }
 
@@ -74,24 +73,13 @@ namespace Bll.LittleQuarterInfo
         public Result EditRoomAreasInfo(BDU_ROOM_AREAS area, string[] images)
         {
             DbHelper.Update(area);
-            SavePhotos(area.AREA_CODE, images);
+            Photos.Save("ROOM_AREAS_PHOTO", "AREA_CODE", area.AREA_CODE, images);
             return new Result { Flag = true, ErrorMsg = "小区信息修改成功！" };
-        }
-
-        private void SavePhotos(long areaCode, string[] images)
-        {
-            if (System.Array.TrueForAll(images, i => string.IsNullOrEmpty(i))) return;
-            DbHelper.Execute("DELETE FROM ROOM_AREAS_PHOTO WHERE AREA_CODE=@p0", areaCode);
-            foreach (string image in images)
-            {
-                if (!string.IsNullOrEmpty(image))
-                    DbHelper.Execute("INSERT INTO ROOM_AREAS_PHOTO (AREA_CODE, ARPH_NAME) VALUES (@p0, @p1)", areaCode, HttpUtility.UrlDecode(image));
-            }
         }
 
         public DataTable SeltRoomAreasPhoto(string areaCode, int count)
         {
-            return DbHelper.Query("SELECT ARPH_ID, AREA_CODE, ARPH_NAME FROM ROOM_AREAS_PHOTO WHERE AREA_CODE=@p0 ORDER BY ARPH_ID LIMIT @p1", areaCode, count);
+            return Photos.Select("ROOM_AREAS_PHOTO", "AREA_CODE", areaCode, count);
         }
     }
 }

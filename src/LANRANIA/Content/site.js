@@ -75,3 +75,61 @@ function hideButtons(list) {
 }
 
 document.addEventListener('DOMContentLoaded', function () { hideButtons(document.body.getAttribute('data-hide')); });
+
+// Fills the form's fields from a row of a store (column name = field name).
+function fillForm(form, row) {
+    for (var k in row) if (form.elements[k]) form.elements[k].value = row[k];
+}
+
+// Uploads the chosen pictures to ImageUploadSave; the names come back in the cookie
+// imageName<imageType> that the next save reads.
+function upload(input, imageType) {
+    var data = new FormData(), xhr = new XMLHttpRequest();
+    for (var i = 0; i < input.files.length; i++) data.append('file' + i, input.files[i]);
+    xhr.open('POST', '/BuildingManage/ImageUploadSave?imageType=' + imageType, true);
+    xhr.onload = function () { var r = parseAnswer(xhr.responseText); showResult(r && r.ErrorMsg ? r : '图片已上传'); };
+    xhr.send(data);
+}
+
+// Shows the pictures of a store under the given folder.
+function photos(id, store, folder) {
+    document.getElementById(id).innerHTML = store.root.map(function (p) {
+        return '<img height="80" src="' + folder + encodeURIComponent(p.PHOTO_NAME) + '" />';
+    }).join(' ');
+}
+
+// A list-and-form screen. c: grid (element id), search and form (forms), list, read, add, edit, del
+// (urls), key (the row's id column), photo: {url, folder, type} for screens with pictures.
+// The grid posts the search fields and indexPage; read posts rowId; add posts the form, edit the
+// form and rowId; del posts rowsId. Fields are encoded twice, as the controllers UrlDecode them.
+function screen(c) {
+    var s = { rowId: '', pageNumber: String(Date.now()) };
+    s.load = function (page) {
+        grid(c.grid, c.list, c.search ? formFields(c.search, true) : {}, page, function (row) {
+            var id = row[c.key];
+            return (c.read ? '<a href="#" onclick="return ' + c.name + '.open(\'' + id + '\')">修改</a> ' : '')
+                + (c.del ? '<a href="#" onclick="return ' + c.name + '.remove(\'' + id + '\')">删除</a>' : '');
+        });
+        return false;
+    };
+    s.open = function (id) {
+        s.rowId = id;
+        post(c.read, { rowId: id }, function (store) { c.form.reset(); fillForm(c.form, store.root[0]); });
+        if (c.photo) post(c.photo.url, { rowId: id }, function (store) { photos('photos', store, c.photo.folder); });
+        return false;
+    };
+    s.reset = function () { s.rowId = ''; s.pageNumber = String(Date.now()); c.form.reset(); if (c.photo) photos('photos', { root: [] }); };
+    s.save = function () {
+        var fields = formFields(c.form, true);
+        fields.pageNumber = s.pageNumber;
+        if (s.rowId) fields.rowId = s.rowId;
+        post(s.rowId ? c.edit : c.add, fields, function (r) { if (showResult(r)) { s.reset(); s.load(1); } });
+        return false;
+    };
+    s.upload = function (input) { upload(input, c.photo.type + s.pageNumber); };
+    s.remove = function (id) {
+        post(c.del, { rowsId: id }, function (r) { showResult(r); s.load(1); });
+        return false;
+    };
+    return s;
+}

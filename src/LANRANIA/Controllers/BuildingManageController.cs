@@ -7,7 +7,7 @@ using System.Web.Mvc;
 using LANRANIA.App_Code;
 using BDU.BuildingManage;
 using Common;
-using Bll.CommonBll;
+using static Bll.CommonBll;
 ///楼宇管理               
 ///创建时间 2014-02-09
 namespace LANRANIA.Controllers
