@@ -1,6 +1,7 @@
 using Bll.BaseParameters;
 using Bll.BuildingManage;
 using Bll.CommunityInfo;
+using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
 
 namespace Bll
@@ -14,5 +15,6 @@ namespace Bll
         public static readonly BLL_BaseParameter IBaseParameter = new BLL_BaseParameter();
         public static readonly BLL_CommunityInfo ICommunityInfo = new BLL_CommunityInfo();
         public static readonly BLL_BuildingManage IBuildingManage = new BLL_BuildingManage();
+        public static readonly BLL_CustomersManage ICustomersManage = new BLL_CustomersManage();
     }
 }

@@ -71,8 +71,8 @@ namespace LANRANIA.Controllers
                 ViewData["PEOPLE_OWPE_DEGREE"] = new SelectList(App_Code.ActionCommon.SelectFromXml("SYSTEM_OWNERS", "OWNER_PEOPLE", "OWPE_DEGREE"), "Value", "Text");
                 ViewData["COMPANY_COTY_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_COMPANY_TYPE", "COTY_CODE", "COTY_NAME", ""), "Value", "Text");
                 ViewData["PEOPLE_HEST_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_HEALTH_STATUS_TYPE", "HEST_CODE", "HEST_NAME", ""), "Value", "Text");
-                ViewData["PEOPLE_TITY_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_EMPLOYMENT_TYPE", "EMTY_CODE", "EMTY_NAME", ""), "Value", "Text");
-                ViewData["PEOPLE_EMTY_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_TITLE_TYPE", "TITY_CODE", "TITY_NAME", ""), "Value", "Text");
+                ViewData["PEOPLE_TITY_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_TITLE_TYPE", "TITY_CODE", "TITY_NAME", ""), "Value", "Text");
+                ViewData["PEOPLE_EMTY_CODE"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("PARAM_EMPLOYMENT_TYPE", "EMTY_CODE", "EMTY_NAME", ""), "Value", "Text");
                 ViewData["OWNERS_OPER_ID"] = new SelectList(App_Code.ActionCommon.ParamRelevanceCompanysDDList("POWER_OPERATORS", "OPER_ID", "OPER_NAME", ""), "Value", "Text");
 
             }
