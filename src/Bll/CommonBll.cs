@@ -1,5 +1,6 @@
 using Bll.BaseParameters;
 using Bll.BuildingManage;
+using Bll.ChargeForManage;
 using Bll.CommunityInfo;
 using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
@@ -16,5 +17,6 @@ namespace Bll
         public static readonly BLL_CommunityInfo ICommunityInfo = new BLL_CommunityInfo();
         public static readonly BLL_BuildingManage IBuildingManage = new BLL_BuildingManage();
         public static readonly BLL_CustomersManage ICustomersManage = new BLL_CustomersManage();
+        public static readonly BLL_ChargeItemInfo IChargeItemInfo = new BLL_ChargeItemInfo();
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using MySqlConnector;
@@ -73,7 +74,7 @@ namespace Common
         }
 
         /// <summary>
-        /// 行转为实体，列名即属性名，NULL 为空串
+        /// 行转为实体，列名即属性名，文本属性的 NULL 为空串
         /// </summary>
         public static List<T> ToList<T>(DataTable table) where T : new()
         {
@@ -81,14 +82,24 @@ namespace Common
             foreach (DataRow dr in table.Rows)
             {
                 T item = new T();
-                foreach (PropertyInfo p in typeof(T).GetProperties())
+                foreach (PropertyInfo p in typeof(T).GetProperties().Where(p => table.Columns.Contains(p.Name)))
                 {
-                    if (table.Columns.Contains(p.Name))
-                        p.SetValue(item, Convert.ChangeType(dr[p.Name] == DBNull.Value ? "" : Josn.Text(dr[p.Name]), p.PropertyType), null);
+                    if (p.PropertyType == typeof(string))
+                        p.SetValue(item, Josn.Text(dr[p.Name]), null);
+                    else if (dr[p.Name] != DBNull.Value)
+                        p.SetValue(item, Convert.ChangeType(dr[p.Name], p.PropertyType, CultureInfo.InvariantCulture), null);
                 }
                 list.Add(item);
             }
             return list;
+        }
+
+        /// <summary>
+        /// 实体中对应列的属性：文本与数值
+        /// </summary>
+        private static IEnumerable<PropertyInfo> Columns(object entity)
+        {
+            return entity.GetType().GetProperties().Where(p => p.PropertyType.IsValueType || p.PropertyType == typeof(string));
         }
 
         private static bool IsEmpty(object value)
@@ -101,7 +112,7 @@ namespace Common
         /// </summary>
         public static long Insert(string table, object entity, string key)
         {
-            List<PropertyInfo> props = entity.GetType().GetProperties()
+            List<PropertyInfo> props = Columns(entity)
                 .Where(p => p.GetValue(entity, null) != null && !(p.Name == key && IsEmpty(p.GetValue(entity, null)))).ToList();
             string sql = "INSERT INTO " + table + " (" + string.Join(",", props.Select(p => p.Name)) + ") VALUES ("
                 + string.Join(",", props.Select((p, i) => "@p" + i)) + "); SELECT LAST_INSERT_ID();";
@@ -113,7 +124,7 @@ namespace Common
         /// </summary>
         public static int Update(string table, object entity, string key)
         {
-            List<PropertyInfo> props = entity.GetType().GetProperties()
+            List<PropertyInfo> props = Columns(entity)
                 .Where(p => p.Name != key && p.GetValue(entity, null) != null).ToList();
             string sql = "UPDATE " + table + " SET " + string.Join(",", props.Select((p, i) => p.Name + "=@p" + i))
                 + " WHERE " + key + "=@p" + props.Count;
