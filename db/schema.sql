@@ -245,6 +245,37 @@ CREATE TABLE CHARGE_TYPE (
   CHTY_NAME VARCHAR(100) NOT NULL
 );
 
+-- the items of a charge type, each with the price it uses
+CREATE TABLE CHARGE_TYPE_DETAIL (
+  CHTY_CODE INT NOT NULL,
+  CHIT_CODE INT NOT NULL,
+  CHPR_CODE INT NOT NULL,
+  PRIMARY KEY (CHTY_CODE, CHIT_CODE)
+);
+
+-- a room's accounts: ACCO_TYPE 0 basic, 1 item; ACCO_STAU 1 open
+CREATE TABLE CHARGE_ACCOUNTS (
+  ACCO_CODE INT AUTO_INCREMENT PRIMARY KEY,
+  ROOM_CODE INT NOT NULL,
+  CHIT_CODE INT NOT NULL DEFAULT 0,
+  ACCO_TYPE INT NOT NULL,
+  ACCO_BALANCE DECIMAL(14,3) NOT NULL DEFAULT 0,
+  ACCO_STAU INT NOT NULL DEFAULT 0
+);
+
+-- account movements: ACUD_TYPE 0 subsidy, 1 prepay, 2 consumption, 3 transfer in, 4 transfer out
+CREATE TABLE CHARGE_ACCOUNT_DETAIL (
+  ACUD_ID INT AUTO_INCREMENT PRIMARY KEY,
+  ACCO_CODE INT NOT NULL,
+  CHIN_SEIRAL VARCHAR(40) NOT NULL,
+  ACUD_TYPE INT NOT NULL,
+  ACUD_MONEY DECIMAL(14,3) NOT NULL DEFAULT 0,
+  ACUD_BALANCE DECIMAL(14,3) NOT NULL DEFAULT 0,
+  OPER_ID INT,
+  ACUD_MARKET VARCHAR(100),
+  ACUD_TIME DATETIME NOT NULL
+);
+
 CREATE TABLE METER_OBJECTS (
   MEOB_CODE INT AUTO_INCREMENT PRIMARY KEY,
   MEOB_NAME VARCHAR(100) NOT NULL
@@ -323,6 +354,10 @@ INSERT INTO POWER_FUNCTIONS (FUNC_ID, NODE_ID, PARENT_ID, MENU_TEXT, MENU_VALUE,
 (35, 'OwnersInfo', '房产资料', '业主信息', 'href=/CustomersManage/OwnersInfo', '1', 5),
 (36, 'RoomOwnerJoinInfo', '房产资料', '业主入伙', 'href=/CustomersManage/RoomOwnerJoinInfo', '1', 6),
 (40, '收费管理', 'ROOT', '收费管理', 'href=#', '1', 30),
-(41, 'ChargeItemInfo', '收费管理', '收费项目', 'href=/ChargeForManage/ChargeItemInfo', '1', 1);
+(41, 'ChargeItemInfo', '收费管理', '收费项目', 'href=/ChargeForManage/ChargeItemInfo', '1', 1),
+(42, 'ChargeTypeInfo', '收费管理', '收费类别', 'href=/ChargeForType/ChargeTypeInfo', '1', 2),
+(43, 'ChargeTypeAssigner', '收费管理', '类别分配', 'href=/ChargeForType/ChargeTypeAssigner', '1', 3),
+(44, 'ChargeAccountsInfo', '收费管理', '房屋账户', 'href=/ChargeForType/ChargeAccountsInfo', '1', 4),
+(45, 'ChargeAccountsDetail', '收费管理', '账户明细', 'href=/ChargeForType/ChargeAccountsDetail', '1', 5);
 
 INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT AREA_CODE, 1 FROM ROOM_AREAS;

@@ -1,6 +1,7 @@
 using Bll.BaseParameters;
 using Bll.BuildingManage;
 using Bll.ChargeForManage;
+using Bll.ChargeForType;
 using Bll.CommunityInfo;
 using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
@@ -18,5 +19,6 @@ namespace Bll
         public static readonly BLL_BuildingManage IBuildingManage = new BLL_BuildingManage();
         public static readonly BLL_CustomersManage ICustomersManage = new BLL_CustomersManage();
         public static readonly BLL_ChargeItemInfo IChargeItemInfo = new BLL_ChargeItemInfo();
+        public static readonly BLL_ChargeTypeInfo IChargeTypeInfo = new BLL_ChargeTypeInfo();
     }
 }

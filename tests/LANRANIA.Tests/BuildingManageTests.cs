@@ -10,13 +10,6 @@ namespace LANRANIA.Tests
 {
     public class BuildingManageTests : TestBase
     {
-        private FakeSession AdminWithArea()
-        {
-            FakeSession admin = Admin();
-            Ok(Open(new LittleQuarterInfoController(), admin).SaveRoomAreasInfo(Form("AREA_NAME", "花园小区", "pageNumber", "0")));
-            return admin;
-        }
-
         private static FakeRequest Request(Controller c)
         {
             return ((FakeContext)c.HttpContext).FakeRequest;

@@ -8,13 +8,6 @@ namespace LANRANIA.Tests
 {
     public class ChargeForManageTests : TestBase
     {
-        private FakeSession AdminWithArea()
-        {
-            FakeSession admin = Admin();
-            Ok(Open(new LittleQuarterInfoController(), admin).SaveRoomAreasInfo(Form("AREA_NAME", "花园小区", "pageNumber", "0")));
-            return admin;
-        }
-
         private static FormCollection Item(string name, string type)
         {
             return Form("AREA_CODE", "1", "CHIT_NAME", name, "CHIT_TYPE", type, "CHIT_PRECISION", "2", "CHIT_ROUND", "0",

@@ -8,18 +8,6 @@ namespace LANRANIA.Tests
 {
     public class CustomersManageTests : TestBase
     {
-        /// <summary>
-        /// An area with building 1, unit 1 and rooms 101, 102 and 201, made through BuildingManage.
-        /// </summary>
-        private FakeSession AdminWithRooms()
-        {
-            FakeSession admin = Admin();
-            Ok(Open(new LittleQuarterInfoController(), admin).SaveRoomAreasInfo(Form("AREA_NAME", "花园小区", "pageNumber", "0")));
-            Ok(Open(new BuildingManageController(), admin).RoomSpeedBuildMake(Form("roomArea", "{\"AREA_CODE\":1,\"BUIL_NAME\":\"1栋\"}",
-                "roomCount", "{\"UNIT_COUNT\":1,\"FLOOR_COUNT\":2}", "roomContent", "[{\"ROOM_NO\":1},{\"ROOM_NO\":2}]")));
-            return admin;
-        }
-
         [Fact]
         public void TitleAndEmploymentDropdownsReadTheirOwnTables()
         {

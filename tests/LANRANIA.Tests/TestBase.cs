@@ -146,5 +146,26 @@ namespace LANRANIA.Tests
             Assert.True(r.Flag, r.ErrorMsg);
             return (FakeSession)home.HttpContext.Session;
         }
+
+        /// <summary>
+        /// Admin with area 1 made through LittleQuarterInfo.
+        /// </summary>
+        protected FakeSession AdminWithArea()
+        {
+            FakeSession admin = Admin();
+            Ok(Open(new Controllers.LittleQuarterInfoController(), admin).SaveRoomAreasInfo(Form("AREA_NAME", "花园小区", "pageNumber", "0")));
+            return admin;
+        }
+
+        /// <summary>
+        /// Admin with area 1, building 1, unit 1 and rooms 1-4 (101, 102, 201, 202), made through BuildingManage.
+        /// </summary>
+        protected FakeSession AdminWithRooms()
+        {
+            FakeSession admin = AdminWithArea();
+            Ok(Open(new Controllers.BuildingManageController(), admin).RoomSpeedBuildMake(Form("roomArea", "{\"AREA_CODE\":1,\"BUIL_NAME\":\"1栋\"}",
+                "roomCount", "{\"UNIT_COUNT\":1,\"FLOOR_COUNT\":2}", "roomContent", "[{\"ROOM_NO\":1,\"ROOM_BUILD_ACREAGE\":80},{\"ROOM_NO\":2,\"ROOM_BUILD_ACREAGE\":100}]")));
+            return admin;
+        }
     }
 }

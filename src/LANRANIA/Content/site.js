@@ -133,3 +133,29 @@ function screen(c) {
     };
     return s;
 }
+
+// A tree whose nodes (NODE_ID, NODE_TEXT, NODE_TYPE) load their children on the first click:
+// fields(node) is what to post for a node's children (node null for the top level); a click
+// calls onclick(node), and a node is expanded unless it returns false.
+function tree(li, url, fields, onclick, node) {
+    post(url, fields(node), function (store) {
+        var ul = document.createElement('ul');
+        store.root.forEach(function (n) {
+            var child = document.createElement('li'), a = document.createElement('a');
+            a.href = '#'; a.textContent = n.NODE_TEXT;
+            a.onclick = function () {
+                if (onclick(n) !== false && !child.expanded) { child.expanded = true; tree(child, url, fields, onclick, n); }
+                return false;
+            };
+            child.appendChild(a); ul.appendChild(child);
+        });
+        li.appendChild(ul);
+    });
+}
+
+// the rooms tree of BuildingManage: areas, buildings, units, rooms
+function roomTree(onclick) {
+    tree(document.getElementById('tree'), '/BuildingManage/RoomsInfoViewTree', function (n) {
+        return n ? { nodeId: n.NODE_ID, nodeType: n.NODE_TYPE } : { nodeId: '', nodeType: 'ROOT' };
+    }, function (n) { return onclick(n) !== false && n.NODE_TYPE != 'ROOMS'; });
+}

@@ -6,7 +6,7 @@ using System.Collections;
 using log4net;
 
 using LANRANIA.App_Code;
-using Bll.CommonBll;
+using static Bll.CommonBll;
 
 using BDU.ChargeForManage;
 using Common;

@@ -18,18 +18,6 @@
 var node = null, form = document.getElementById('search');
 var page = screen({ name: 'page', grid: 'grid', search: form, key: 'ROOM_CODE', list: '/BuildingManage/SeltRoomsInfo', read: true, del: '/BuildingManage/DeltRoomsInfo' });
 page.open = function (id) { location.href = '/BuildingManage/RoomsInfoForm?rowId=' + id; return false; };
-function expand(li, id, type) {
-    post('/BuildingManage/RoomsInfoViewTree', { nodeId: id, nodeType: type }, function (store) {
-        var ul = document.createElement('ul');
-        store.root.forEach(function (n) {
-            var child = document.createElement('li'), a = document.createElement('a');
-            a.href = '#'; a.textContent = n.NODE_TEXT;
-            a.onclick = function () { select(n); if (!child.expanded && n.NODE_TYPE != 'ROOMS') { child.expanded = true; expand(child, n.NODE_ID, n.NODE_TYPE); } return false; };
-            child.appendChild(a); ul.appendChild(child);
-        });
-        li.appendChild(ul);
-    });
-}
 function select(n) {
     node = n;
     if (n.NODE_TYPE == 'AREAS') { form.AREA_CODE.value = n.NODE_ID; form.BUIL_CODE.value = ''; form.UNIT_CODE.innerHTML = ''; }
@@ -47,7 +35,7 @@ function addRoom() {
     if (!unit) { showResult('请先选择单元'); return; }
     location.href = '/BuildingManage/RoomsInfoForm?userType=add&nodeType=UNITS&nodeId=' + unit;
 }
-expand(document.getElementById('tree'), '', 'ROOT');
+roomTree(select);
 page.load(1);
 </script>
 </body>

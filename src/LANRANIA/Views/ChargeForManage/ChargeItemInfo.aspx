@@ -17,27 +17,19 @@
 </td></tr></table>
 <script>
 var form = document.getElementById('item'), rowId = '', chitType = '';
-function expand(li, n) {
-    post('/ChargeForManage/ChargeItemInfoViewTree', { nodeId: n ? n.NODE_ID : '', nodeType: n ? n.NODE_TYPE : '0', areaCode: n ? n.AREA_CODE : '' }, function (store) {
-        var ul = document.createElement('ul');
-        store.root.forEach(function (c) {
-            var child = document.createElement('li'), a = document.createElement('a');
-            a.href = '#'; a.textContent = c.NODE_TEXT;
-            a.onclick = function () {
-                if (c.NODE_TYPE == '1') { if (!child.expanded) { child.expanded = true; expand(child, c); } reset(); form.AREA_CODE.value = c.AREA_CODE; }
-                else open(c.NODE_ID);
-                return false;
-            };
-            child.appendChild(a); ul.appendChild(child);
-        });
-        li.appendChild(ul);
-    });
+function select(c) {
+    if (c.NODE_TYPE == '1') { reset(); form.AREA_CODE.value = c.AREA_CODE; } else { open(c.NODE_ID); return false; }
 }
 function open(id) {
     post('/ChargeForManage/SeltChargeItemInfo', { nodeId: id }, function (store) { reset(); rowId = id; chitType = store.root[0].CHIT_TYPE; fillForm(form, store.root[0]); });
 }
 function reset() { rowId = ''; form.reset(); }
-function reload() { var t = document.getElementById('tree'); t.innerHTML = ''; expand(t, null); }
+function reload() {
+    var t = document.getElementById('tree'); t.innerHTML = '';
+    tree(t, '/ChargeForManage/ChargeItemInfoViewTree', function (n) {
+        return { nodeId: n ? n.NODE_ID : '', nodeType: n ? n.NODE_TYPE : '0', areaCode: n ? n.AREA_CODE : '' };
+    }, select);
+}
 function save(f) {
     var fields = formFields(f, true);
     if (rowId) fields.rowId = rowId;

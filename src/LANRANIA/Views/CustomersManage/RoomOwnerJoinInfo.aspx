@@ -25,23 +25,10 @@ function load(p) {
     return false;
 }
 function moveOut(owjo, owne) { post('/CustomersManage/OwnerJoinInfoDelt', { OWJO_CODE: owjo, OWNE_CODE: owne }, function (r) { showResult(r); load(1); }); return false; }
-function expand(li, id, type) {
-    post('/BuildingManage/RoomsInfoViewTree', { nodeId: id, nodeType: type }, function (store) {
-        var ul = document.createElement('ul');
-        store.root.forEach(function (n) {
-            var child = document.createElement('li'), a = document.createElement('a');
-            a.href = '#'; a.textContent = n.NODE_TEXT;
-            a.onclick = function () {
-                node = n; document.getElementById('node').textContent = n.NODE_TEXT; document.getElementById('present').textContent = '';
-                if (n.NODE_TYPE == 'ROOMS') post('/CustomersManage/OwnerJoinPresent', { ROOM_CODE: n.NODE_ID }, function (r, text) {
-                    document.getElementById('present').textContent = text == 'roomJoinFlag:1' ? '（已有业主）' : '（无业主）';
-                });
-                else if (!child.expanded) { child.expanded = true; expand(child, n.NODE_ID, n.NODE_TYPE); }
-                return false;
-            };
-            child.appendChild(a); ul.appendChild(child);
-        });
-        li.appendChild(ul);
+function select(n) {
+    node = n; document.getElementById('node').textContent = n.NODE_TEXT; document.getElementById('present').textContent = '';
+    if (n.NODE_TYPE == 'ROOMS') post('/CustomersManage/OwnerJoinPresent', { ROOM_CODE: n.NODE_ID }, function (r, text) {
+        document.getElementById('present').textContent = text == 'roomJoinFlag:1' ? '（已有业主）' : '（无业主）';
     });
 }
 function treeJoin() {
@@ -49,7 +36,7 @@ function treeJoin() {
     post('/CustomersManage/SaveOwnerJoinInfoTreeSpeed', { roomCodeArray: [document.getElementById('owneCode').value, node.NODE_TYPE, node.NODE_ID].join(',') },
         function (r) { showResult(r); load(1); });
 }
-expand(document.getElementById('tree'), '', 'ROOT');
+roomTree(select);
 load(1);
 </script>
 </body>
