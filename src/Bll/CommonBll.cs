@@ -5,6 +5,7 @@ using Bll.ChargeForType;
 using Bll.CommunityInfo;
 using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
+using Bll.Meter;
 
 namespace Bll
 {
@@ -20,5 +21,6 @@ namespace Bll
         public static readonly BLL_CustomersManage ICustomersManage = new BLL_CustomersManage();
         public static readonly BLL_ChargeItemInfo IChargeItemInfo = new BLL_ChargeItemInfo();
         public static readonly BLL_ChargeTypeInfo IChargeTypeInfo = new BLL_ChargeTypeInfo();
+        public static readonly BLL_Meter IBllMeter = new BLL_Meter();
     }
 }

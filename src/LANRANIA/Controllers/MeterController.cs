@@ -9,7 +9,7 @@ using BDU;
 using log4net;
 using System.Web.Security;
 using BDU.Meter;
-using Bll.CommonBll;
+using static Bll.CommonBll;
 
 
 namespace LANRANIA.Controllers
@@ -904,7 +904,7 @@ namespace LANRANIA.Controllers
                 }
                 else
                 {
-                    ViewData["SITY_CODE"] = "<option value=\"error\" selected=\"selected\">== 请选择类别 ==</option>";
+                    ViewData["DETAIL_CODE"] = "<option value=\"error\" selected=\"selected\">== 请选择类别 ==</option>";
                 }
 
 
@@ -1637,7 +1637,7 @@ namespace LANRANIA.Controllers
                 }
                 else
                 {
-                    ViewData["PARAM_SITE_TYPE"] = "<option value=\"\">== 请选择类别 ==</option>";
+                    ViewData["METER_MOULDS"] = "<option value=\"\">== 请选择类别 ==</option>";
                 }
 
                 DataTable Param_Site_Type_Data = Bll.CommonBll.IBllMeter.Param_Site_Type_Data();

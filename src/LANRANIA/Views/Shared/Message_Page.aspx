@@ -5,6 +5,6 @@
 <body>
 <h3><%= ViewData["MessageTitle"] %></h3>
 <div id="message"><%= ViewData["ReturnMessage"] %></div>
-<a href="javascript:history.go(-2)">返回</a>
+<a href="javascript:history.back()">返回</a>
 </body>
 </html>
