@@ -30,6 +30,7 @@ case "${1:-}" in
     site="$PWD/src/LANRANIA"
     mkdir -p "$site"/Content/Images/xq "$site"/Content/Images/Building "$site"/Content/Images/room
     pkill -f fastcgi-mono-server4 || true
+    while pgrep -f fastcgi-mono-server4 >/dev/null; do sleep 0.2; done
     nohup fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:9000 > /tmp/lanrania-fastcgi.log 2>&1 &
     cat > /tmp/lanrania-nginx.conf <<CONF
 pid /tmp/lanrania-nginx.pid;

@@ -276,6 +276,24 @@ CREATE TABLE CHARGE_ACCOUNT_DETAIL (
   ACUD_TIME DATETIME NOT NULL
 );
 
+-- a room's fees for a month, written by the month-end carry-over
+CREATE TABLE CHARGE_FEE (
+  CHFE_ID INT AUTO_INCREMENT PRIMARY KEY,
+  CHFE_TIME VARCHAR(7) NOT NULL,
+  ROOM_CODE INT NOT NULL,
+  CHIT_CODE INT NOT NULL,
+  CHPR_CODE INT NOT NULL DEFAULT 0,
+  OPPR_ID INT NOT NULL DEFAULT 0,
+  MEDO_ID INT NOT NULL DEFAULT 0,
+  CHFE_PRICE DECIMAL(14,4) NOT NULL DEFAULT 0,
+  CHFE_NUM DECIMAL(14,2) NOT NULL DEFAULT 0,
+  CHFE_LATE_FEE DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHFE_TOTAL DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHFE_USE_ACCOUNT_TOTAL DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHFE_FACT_TOTAL DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHFE_STATUS INT NOT NULL DEFAULT 1
+);
+
 -- meters: objects (0 water, 1 power, 2 gas, 3 heat), types, templates of an area, meters of rooms, monthly readings
 CREATE TABLE METER_OBJECTS (
   MEOB_CODE INT PRIMARY KEY,
@@ -430,6 +448,7 @@ INSERT INTO POWER_FUNCTIONS (FUNC_ID, NODE_ID, PARENT_ID, MENU_TEXT, MENU_VALUE,
 (53, 'Meter_Moulds', '表计管理', '表计模板', 'href=/Meter/Meter_Moulds', '1', 3),
 (54, 'Meter_Assign', '表计管理', '表计分配', 'href=/Meter/Meter_Assign', '1', 4),
 (55, 'Meter_Dosage', '表计管理', '用量登记', 'href=/Meter/Meter_Dosage', '1', 5),
-(56, 'Quick_Meter_Dosage', '表计管理', '快速抄表', 'href=/Meter/Quick_Meter_Dosage', '1', 6);
+(56, 'Quick_Meter_Dosage', '表计管理', '快速抄表', 'href=/Meter/Quick_Meter_Dosage', '1', 6),
+(46, 'CarriedData_Views', '收费管理', '月结转', 'href=/CarriedData/CarriedData_Views', '1', 6);
 
 INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT AREA_CODE, 1 FROM ROOM_AREAS;

@@ -1,5 +1,6 @@
 using Bll.BaseParameters;
 using Bll.BuildingManage;
+using Bll.CarriedData;
 using Bll.ChargeForManage;
 using Bll.ChargeForType;
 using Bll.CommunityInfo;
@@ -22,5 +23,6 @@ namespace Bll
         public static readonly BLL_ChargeItemInfo IChargeItemInfo = new BLL_ChargeItemInfo();
         public static readonly BLL_ChargeTypeInfo IChargeTypeInfo = new BLL_ChargeTypeInfo();
         public static readonly BLL_Meter IBllMeter = new BLL_Meter();
+        public static readonly BLL_CarriedData IBLLCarriedData = new BLL_CarriedData();
     }
 }

@@ -43,7 +43,7 @@ namespace LANRANIA.TempForm
             for (int i = 0; i < temp.Count; i++)
             {
                 string roomno = temp[i].ToString();
-                FailType=bll.CarriedData(roomno, monthdate);
+                FailType=bll.CarriedData(roomno, monthdate) && (i == 0 || FailType);
             }
             if (FailType)
                 MessageBox.Show(this, "结转成功");
