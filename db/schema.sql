@@ -294,6 +294,26 @@ CREATE TABLE CHARGE_FEE (
   CHFE_STATUS INT NOT NULL DEFAULT 1
 );
 
+-- receipts: CHIN_TYPE 0 paid, 1 refunded; CHFE_TIME_S is the paid months, each followed by a comma
+CREATE TABLE CHARGE_INFO (
+  CHIN_SEIRAL VARCHAR(40) PRIMARY KEY,
+  ROOM_CODE INT NOT NULL,
+  CHFE_TIME_S VARCHAR(500) NOT NULL,
+  OPER_ID INT,
+  CHIN_FACT_TOTAL DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHIN_ACCO_TOTAL DECIMAL(14,3) NOT NULL DEFAULT 0,
+  CHIN_TIME VARCHAR(19) NOT NULL,
+  CHIN_TYPE INT NOT NULL DEFAULT 0,
+  BACK_TIME VARCHAR(19)
+);
+
+-- the fees a receipt paid
+CREATE TABLE CHARGE_FEE_DETAIL (
+  CHFE_ID INT NOT NULL,
+  CHIN_SEIRAL VARCHAR(40) NOT NULL,
+  PRIMARY KEY (CHFE_ID, CHIN_SEIRAL)
+);
+
 -- meters: objects (0 water, 1 power, 2 gas, 3 heat), types, templates of an area, meters of rooms, monthly readings
 CREATE TABLE METER_OBJECTS (
   MEOB_CODE INT PRIMARY KEY,
@@ -449,6 +469,8 @@ INSERT INTO POWER_FUNCTIONS (FUNC_ID, NODE_ID, PARENT_ID, MENU_TEXT, MENU_VALUE,
 (54, 'Meter_Assign', '表计管理', '表计分配', 'href=/Meter/Meter_Assign', '1', 4),
 (55, 'Meter_Dosage', '表计管理', '用量登记', 'href=/Meter/Meter_Dosage', '1', 5),
 (56, 'Quick_Meter_Dosage', '表计管理', '快速抄表', 'href=/Meter/Quick_Meter_Dosage', '1', 6),
-(46, 'CarriedData_Views', '收费管理', '月结转', 'href=/CarriedData/CarriedData_Views', '1', 6);
+(46, 'CarriedData_Views', '收费管理', '月结转', 'href=/CarriedData/CarriedData_Views', '1', 6),
+(47, 'Charge_Payment', '收费管理', '收费', 'href=/PaymentManagement/Charge_Payment', '1', 7),
+(48, 'Charge_Refund', '收费管理', '退费', 'href=/PaymentManagement/Charge_Refund', '1', 8);
 
 INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT AREA_CODE, 1 FROM ROOM_AREAS;

@@ -7,6 +7,7 @@ using Bll.CommunityInfo;
 using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
 using Bll.Meter;
+using Bll.PaymentManagement;
 
 namespace Bll
 {
@@ -24,5 +25,6 @@ namespace Bll
         public static readonly BLL_ChargeTypeInfo IChargeTypeInfo = new BLL_ChargeTypeInfo();
         public static readonly BLL_Meter IBllMeter = new BLL_Meter();
         public static readonly BLL_CarriedData IBLLCarriedData = new BLL_CarriedData();
+        public static readonly BLL_PaymentManagement IPaymentManagement = new BLL_PaymentManagement();
     }
 }

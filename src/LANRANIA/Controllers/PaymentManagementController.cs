@@ -643,8 +643,8 @@ namespace LANRANIA.Controllers
                         double ACCO_BALANCE_S = Convert.ToDouble(dt_CHARGE_ACCOUNTS_ACCO_BALANCE.Rows[0]["ACCO_BALANCE"].ToString());
 
                         ACCO_BALANCE_S = Math.Round(ACCO_BALANCE_S + Convert.ToDouble(dr_Return["ACUD_MONEY"].ToString()), 3);
-                        Bll.CommonBll.IPaymentManagement.CHARGE_ACCOUNTS_UPDATE_ACCO_BALANCE(dr_Return["ACCO_CODE"].ToString(), ACCO_BALANCE_S.ToString());
-                        Bll.CommonBll.IPaymentManagement.CHARGE_ACCOUNT_DETAIL_INST(dr_Return["ACCO_CODE"].ToString(), CHIN_SEIRAL.ToString(), "3", dr_Return["ACUD_MONEY"].ToString(), ACCO_BALANCE_S.ToString(), Session["UserID"].ToString(), dr_Return["ACUD_MARKET"].ToString());
+                        Bll.CommonBll.IPaymentManagement.CHARGE_ACCOUNTS_UPDATE_ACCO_BALANCE(dt_CHARGE_ACCOUNTS_ACCO_BALANCE.Rows[0]["ACCO_CODE"].ToString(), ACCO_BALANCE_S.ToString());
+                        Bll.CommonBll.IPaymentManagement.CHARGE_ACCOUNT_DETAIL_INST(dt_CHARGE_ACCOUNTS_ACCO_BALANCE.Rows[0]["ACCO_CODE"].ToString(), CHIN_SEIRAL.ToString(), "3", dr_Return["ACUD_MONEY"].ToString(), ACCO_BALANCE_S.ToString(), Session["UserID"].ToString(), dr_Return["ACUD_MARKET"].ToString());
                     }
                 }
 
