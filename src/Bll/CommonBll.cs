@@ -8,6 +8,7 @@ using Bll.CustomersManage;
 using Bll.LittleQuarterInfo;
 using Bll.Meter;
 using Bll.PaymentManagement;
+using Bll.StatisticsReport;
 
 namespace Bll
 {
@@ -26,5 +27,6 @@ namespace Bll
         public static readonly BLL_Meter IBllMeter = new BLL_Meter();
         public static readonly BLL_CarriedData IBLLCarriedData = new BLL_CarriedData();
         public static readonly BLL_PaymentManagement IPaymentManagement = new BLL_PaymentManagement();
+        public static readonly BLL_StatisticsReport IStatisticsReport = new BLL_StatisticsReport();
     }
 }

@@ -59,6 +59,15 @@ namespace LANRANIA.Tests
         // a real response's cookies, which it makes as they are asked for
         public HttpCookieCollection CookieValues = new HttpResponse(TextWriter.Null).Cookies;
         public override HttpCookieCollection Cookies { get { return CookieValues; } }
+        public NameValueCollection HeaderValues = new NameValueCollection();
+        public StringWriter Body = new StringWriter();
+        public override string Charset { get; set; }
+        public override string ContentType { get; set; }
+        public override System.Text.Encoding ContentEncoding { get; set; }
+        public override void Clear() { Body = new StringWriter(); }
+        public override void AddHeader(string name, string value) { HeaderValues[name] = value; }
+        public override void Write(string s) { Body.Write(s); }
+        public override void End() { }
     }
 
     /// <summary>

@@ -159,3 +159,19 @@ function roomTree(onclick) {
         return n ? { nodeId: n.NODE_ID, nodeType: n.NODE_TYPE } : { nodeId: '', nodeType: 'ROOT' };
     }, function (n) { return onclick(n) !== false && n.NODE_TYPE != 'ROOMS'; });
 }
+
+// Posts a table to an action that answers it as an .xls download: FileName, and TextData with
+// < > " ' written as 《 》 ” ’.
+function exportTable(tableId, fileName, action) {
+    var form = document.createElement('form'), html = document.getElementById(tableId).outerHTML;
+    form.method = 'post';
+    form.action = action + '?browserType=' + encodeURIComponent(navigator.userAgent);
+    [['FileName', fileName], ['TextData', html.replace(/</g, '《').replace(/>/g, '》').replace(/"/g, '”').replace(/'/g, '’')]].forEach(function (f) {
+        var input = document.createElement('input');
+        input.type = 'hidden'; input.name = f[0]; input.value = f[1];
+        form.appendChild(input);
+    });
+    document.body.appendChild(form);
+    form.submit();
+    form.remove();
+}

@@ -562,6 +562,7 @@ namespace LANRANIA.Controllers
                 }
                 Response.AddHeader("X-Content-Type-Options", "nosniff");
                 Response.Charset = "gb2312";
+                Response.ContentEncoding = System.Text.Encoding.GetEncoding("gb2312");
                 Response.ContentType = "application/vnd.xls";
                 System.IO.StringWriter stringWrite = new System.IO.StringWriter();
                 System.Web.UI.HtmlTextWriter htmlWrite = new System.Web.UI.HtmlTextWriter(stringWrite);
