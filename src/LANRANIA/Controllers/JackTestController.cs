@@ -71,7 +71,7 @@ namespace LANRANIA.Controllers
 
         
         /// <summary>
-        /// Limited to GET, but the Json result here is built without AllowGet.
+        /// Limited to GET, so the Json result is built with AllowGet.
         /// </summary>
         [AcceptVerbs(HttpVerbs.Get)]
         public ActionResult GetDropParameters()
@@ -90,7 +90,7 @@ namespace LANRANIA.Controllers
 
             // Serialises as [{"Name":1,"Value":"string"},{"Name":21,"Value":"string2"}], with the
             // numeric Name and the text Value.
-            return Json(entList);
+            return Json(entList, JsonRequestBehavior.AllowGet);
         }
 
 
