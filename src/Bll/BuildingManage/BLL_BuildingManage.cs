@@ -13,8 +13,6 @@ namespace Bll.BuildingManage
     /// </summary>
     public class BLL_BuildingManage
     {
-        private const string OperatorAreas = "(SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0)";
-
         public string SeltUnitCode(string roomCode)
         {
             return Convert.ToString(DbHelper.Scalar("SELECT UNIT_CODE FROM ROOMS WHERE ROOM_CODE=@p0", roomCode));
@@ -39,7 +37,7 @@ namespace Bll.BuildingManage
         {
             return DbHelper.Page("SELECT B.*, A.AREA_NAME, T.BUTY_NAME, S.STTY_NAME FROM ROOM_BUILDINGS B INNER JOIN ROOM_AREAS A ON A.AREA_CODE=B.AREA_CODE"
                 + " LEFT JOIN PARAM_BUILDING_TYPE T ON T.BUTY_CODE=B.BUTY_CODE LEFT JOIN PARAM_STRUCTURE_TYPE S ON S.STTY_CODE=B.STTY_CODE"
-                + " WHERE B.AREA_CODE IN " + OperatorAreas + " AND (@p1='' OR B.AREA_CODE=@p1)", "BUIL_CODE", indexPage, pageSize, operId, areaCode);
+                + " WHERE B.AREA_CODE IN " + Rooms.OperatorAreas + " AND (@p1='' OR B.AREA_CODE=@p1)", "BUIL_CODE", indexPage, pageSize, operId, areaCode);
         }
 
         public DataTable SeltRoomBuildingsInfoByType<T>(T building)
@@ -96,13 +94,13 @@ namespace Bll.BuildingManage
             switch (nodeType)
             {
                 case "AREAS":
-                    return DbHelper.Query("SELECT BUIL_CODE AS NODE_ID, BUIL_NAME AS NODE_TEXT, 'BUILDINGS' AS NODE_TYPE FROM ROOM_BUILDINGS WHERE AREA_CODE=@p1 AND AREA_CODE IN " + OperatorAreas + " ORDER BY BUIL_CODE", operId, nodeId);
+                    return DbHelper.Query("SELECT BUIL_CODE AS NODE_ID, BUIL_NAME AS NODE_TEXT, 'BUILDINGS' AS NODE_TYPE FROM ROOM_BUILDINGS WHERE AREA_CODE=@p1 AND AREA_CODE IN " + Rooms.OperatorAreas + " ORDER BY BUIL_CODE", operId, nodeId);
                 case "BUILDINGS":
                     return DbHelper.Query("SELECT UNIT_CODE AS NODE_ID, UNIT_NAME AS NODE_TEXT, 'UNITS' AS NODE_TYPE FROM ROOM_UNITS WHERE BUIL_CODE=@p0 ORDER BY UNIT_CODE", nodeId);
                 case "UNITS":
                     return DbHelper.Query("SELECT ROOM_CODE AS NODE_ID, ROOM_NAME AS NODE_TEXT, 'ROOMS' AS NODE_TYPE FROM ROOMS WHERE UNIT_CODE=@p0 ORDER BY ROOM_NAME", nodeId);
                 default:
-                    return DbHelper.Query("SELECT AREA_CODE AS NODE_ID, AREA_NAME AS NODE_TEXT, 'AREAS' AS NODE_TYPE FROM ROOM_AREAS WHERE AREA_CODE IN " + OperatorAreas + " ORDER BY AREA_CODE", operId);
+                    return DbHelper.Query("SELECT AREA_CODE AS NODE_ID, AREA_NAME AS NODE_TEXT, 'AREAS' AS NODE_TYPE FROM ROOM_AREAS WHERE AREA_CODE IN " + Rooms.OperatorAreas + " ORDER BY AREA_CODE", operId);
             }
         }
 
@@ -118,7 +116,7 @@ namespace Bll.BuildingManage
         public DataSet GetRoomsInfo(Hashtable query, int pageSize)
         {
             List<object> values = new List<object> { query["OPERID"] };
-            string where = " WHERE B.AREA_CODE IN " + OperatorAreas;
+            string where = " WHERE B.AREA_CODE IN " + Rooms.OperatorAreas;
             foreach (string column in new[] { "AREA_CODE", "BUIL_CODE", "UNIT_CODE", "ROTY_CODE", "ORTY_CODE", "CHTY_CODE", "ROOM_STATUS" })
             {
                 if (query[column] != null && query[column].ToString() != "")
@@ -132,9 +130,8 @@ namespace Bll.BuildingManage
                 where += " AND R.ROOM_NAME LIKE CONCAT('%',@p" + values.Count + ",'%')";
                 values.Add(query["ROOM_NAME"]);
             }
-            return DbHelper.Page("SELECT R.*, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, T.ROTY_NAME, C.CHTY_NAME FROM ROOMS R"
-                + " INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE"
-                + " INNER JOIN ROOM_AREAS A ON A.AREA_CODE=B.AREA_CODE LEFT JOIN PARAM_ROOM_TYPE T ON T.ROTY_CODE=R.ROTY_CODE"
+            return DbHelper.Page("SELECT R.*, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, T.ROTY_NAME, C.CHTY_NAME" + Rooms.Path
+                + " LEFT JOIN PARAM_ROOM_TYPE T ON T.ROTY_CODE=R.ROTY_CODE"
                 + " LEFT JOIN CHARGE_TYPE C ON C.CHTY_CODE=R.CHTY_CODE" + where,
                 "ROOM_CODE", int.Parse(query["indexPage"].ToString()), pageSize, values.ToArray());
         }

@@ -20,9 +20,7 @@ namespace Bll.CarriedData
         /// </summary>
         public ArrayList Get_RoomList(string areaCode)
         {
-            return new ArrayList(DbHelper.Query("SELECT R.ROOM_CODE FROM ROOMS R INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE"
-                + " INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE WHERE B.AREA_CODE=@p0 ORDER BY R.ROOM_CODE", areaCode)
-                .Rows.Cast<DataRow>().Select(r => r["ROOM_CODE"].ToString()).ToList());
+            return new ArrayList(Rooms.Under("AREAS", areaCode));
         }
 
         public string Get_roomCount(string areaCode)

@@ -18,7 +18,7 @@ namespace Bll.ChargeForManage
             if (nodeType == "1")
                 return DbHelper.Query("SELECT CHIT_CODE AS NODE_ID, CHIT_NAME AS NODE_TEXT, 2 AS NODE_TYPE, AREA_CODE, CHIT_TYPE FROM CHARGE_ITEM WHERE AREA_CODE=@p0 ORDER BY CHIT_CODE", nodeId);
             return DbHelper.Query("SELECT AREA_CODE AS NODE_ID, AREA_NAME AS NODE_TEXT, 1 AS NODE_TYPE, AREA_CODE FROM ROOM_AREAS"
-                + " WHERE AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0) ORDER BY AREA_CODE", operId);
+                + " WHERE AREA_CODE IN " + Rooms.OperatorAreas + " ORDER BY AREA_CODE", operId);
         }
 
         public DataTable SeltChargeItemInfoByType<T>(T item)

@@ -13,15 +13,13 @@ namespace Bll.ChargeForType
     /// </summary>
     public class BLL_ChargeTypeInfo
     {
-        private const string OperatorAreas = "(SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0)";
-
         /// <summary>
         /// 树（NODE_ID, NODE_TEXT, NODE_TYPE, AREA_CODE）：操作员所管小区（1）及其收费类别（2）
         /// </summary>
         public DataTable ChargeTypeInfoViewTree(string operId)
         {
-            return DbHelper.Query("SELECT AREA_CODE AS NODE_ID, AREA_NAME AS NODE_TEXT, 1 AS NODE_TYPE, AREA_CODE FROM ROOM_AREAS WHERE AREA_CODE IN " + OperatorAreas
-                + " UNION ALL SELECT CHTY_CODE, CHTY_NAME, 2, AREA_CODE FROM CHARGE_TYPE WHERE AREA_CODE IN " + OperatorAreas + " ORDER BY AREA_CODE, NODE_TYPE, NODE_ID", operId);
+            return DbHelper.Query("SELECT AREA_CODE AS NODE_ID, AREA_NAME AS NODE_TEXT, 1 AS NODE_TYPE, AREA_CODE FROM ROOM_AREAS WHERE AREA_CODE IN " + Rooms.OperatorAreas
+                + " UNION ALL SELECT CHTY_CODE, CHTY_NAME, 2, AREA_CODE FROM CHARGE_TYPE WHERE AREA_CODE IN " + Rooms.OperatorAreas + " ORDER BY AREA_CODE, NODE_TYPE, NODE_ID", operId);
         }
 
         /// <summary>
@@ -253,7 +251,7 @@ namespace Bll.ChargeForType
                 + " INNER JOIN CHARGE_ACCOUNTS A ON A.ACCO_CODE=D.ACCO_CODE INNER JOIN ROOMS R ON R.ROOM_CODE=A.ROOM_CODE"
                 + " INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE"
                 + " LEFT JOIN CHARGE_ITEM I ON I.CHIT_CODE=A.CHIT_CODE LEFT JOIN POWER_OPERATORS O ON O.OPER_ID=D.OPER_ID"
-                + " WHERE B.AREA_CODE IN " + OperatorAreas + where, "ACUD_ID", int.Parse(query["indexPage"].ToString()), pageSize, values.ToArray());
+                + " WHERE B.AREA_CODE IN " + Rooms.OperatorAreas + where, "ACUD_ID", int.Parse(query["indexPage"].ToString()), pageSize, values.ToArray());
         }
 
         public DataTable SeltAreaChargeType(int areaCode)
@@ -266,14 +264,12 @@ namespace Bll.ChargeForType
         /// </summary>
         public Result SaveChargeTypeAssigner(string roomCodeArray, string chtyCode, string objFlag)
         {
-            string column = objFlag == "BUILDINGS" ? "U.BUIL_CODE" : objFlag == "UNITS" ? "R.UNIT_CODE" : "R.ROOM_CODE";
             foreach (string code in roomCodeArray.Split(',').Where(s => s != ""))
             {
-                DataTable rooms = DbHelper.Query("SELECT R.ROOM_CODE FROM ROOMS R INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE WHERE " + column + "=@p0", code);
-                foreach (DataRow room in rooms.Rows)
+                foreach (string room in Rooms.Under(objFlag, code))
                 {
-                    DbHelper.Execute("UPDATE ROOMS SET CHTY_CODE=@p0 WHERE ROOM_CODE=@p1", chtyCode, room["ROOM_CODE"]);
-                    CreateAccounts(room["ROOM_CODE"]);
+                    DbHelper.Execute("UPDATE ROOMS SET CHTY_CODE=@p0 WHERE ROOM_CODE=@p1", chtyCode, room);
+                    CreateAccounts(room);
                 }
             }
             return new Result { Flag = true, ErrorMsg = "收费类别分配成功！" };

@@ -98,11 +98,9 @@ namespace Bll.CustomersManage
         {
             List<object> values = new List<object> { query["OPERID"] };
             string where = Where(query, values, new[] { "O.OWNE_TYPE", "J.OWJO_IFNOT", "J.ROOM_CODE" }, new[] { "O.OWNE_NAME", "R.ROOM_NAME" });
-            return DbHelper.Page("SELECT J.*, O.OWNE_NAME, O.OWNE_TYPE, R.ROOM_NAME, U.UNIT_NAME, B.BUIL_NAME, A.AREA_NAME FROM ROOM_OWNER_JOIN J"
-                + " INNER JOIN OWNERS O ON O.OWNE_CODE=J.OWNE_CODE INNER JOIN ROOMS R ON R.ROOM_CODE=J.ROOM_CODE"
-                + " INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE"
-                + " INNER JOIN ROOM_AREAS A ON A.AREA_CODE=B.AREA_CODE"
-                + " WHERE A.AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0)" + where,
+            return DbHelper.Page("SELECT J.*, O.OWNE_NAME, O.OWNE_TYPE, R.ROOM_NAME, U.UNIT_NAME, B.BUIL_NAME, A.AREA_NAME" + Rooms.Path
+                + " INNER JOIN ROOM_OWNER_JOIN J ON J.ROOM_CODE=R.ROOM_CODE INNER JOIN OWNERS O ON O.OWNE_CODE=J.OWNE_CODE"
+                + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + where,
                 "OWJO_CODE", int.Parse(query["indexPage"].ToString()), pageSize, values.ToArray());
         }
 
@@ -127,12 +125,9 @@ namespace Bll.CustomersManage
         public Result SaveOwnerJoinInfoTreeSpeed(string roomCodeArray)
         {
             string[] parts = roomCodeArray.Split(',');
-            string column = parts[1] == "AREAS" ? "B.AREA_CODE" : parts[1] == "BUILDINGS" ? "B.BUIL_CODE" : parts[1] == "UNITS" ? "U.UNIT_CODE" : "R.ROOM_CODE";
-            DataTable rooms = DbHelper.Query("SELECT R.ROOM_CODE FROM ROOMS R INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE"
-                + " INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE WHERE " + column + "=@p0", parts[2]);
-            foreach (DataRow room in rooms.Rows)
+            foreach (string room in Rooms.Under(parts[1], parts[2]))
             {
-                Join(int.Parse(parts[0]), room["ROOM_CODE"].ToString());
+                Join(int.Parse(parts[0]), room);
             }
             return new Result { Flag = true, ErrorMsg = "业主快速入伙信息保存成功！" };
         }

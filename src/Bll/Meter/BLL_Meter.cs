@@ -13,10 +13,7 @@ namespace Bll.Meter
     /// </summary>
     public class BLL_Meter
     {
-        private const string OperatorAreas = "(SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0)";
-
-        private const string MeterRooms = " FROM METER_ASSIGN M INNER JOIN ROOMS R ON R.ROOM_CODE=M.ROOM_CODE INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE"
-            + " INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE INNER JOIN ROOM_AREAS A ON A.AREA_CODE=B.AREA_CODE"
+        private const string MeterRooms = Rooms.Path + " INNER JOIN METER_ASSIGN M ON M.ROOM_CODE=R.ROOM_CODE"
             + " LEFT JOIN METER_TYPE T ON T.METY_CODE=M.METY_CODE LEFT JOIN METER_OBJECTS O ON O.MEOB_CODE=M.MEOB_CODE"
             + " LEFT JOIN METER_MOULD_DETAIL D ON D.DETAIL_CODE=M.DETAIL_CODE LEFT JOIN PARAM_SITE_TYPE S ON S.SITY_CODE=M.SITY_CODE"
             + " LEFT JOIN ROOM_OWNER_JOIN J ON J.ROOM_CODE=M.ROOM_CODE AND J.OWJO_IFNOT=1 LEFT JOIN OWNERS W ON W.OWNE_CODE=J.OWNE_CODE";
@@ -50,7 +47,7 @@ namespace Bll.Meter
                 where += " AND R.ROOM_NAME LIKE CONCAT('%',@p" + values.Count + ",'%')";
                 values.Add(query["ROOM_NAME"]);
             }
-            return DbHelper.Page(MeterColumns + MeterRooms + " WHERE A.AREA_CODE IN " + OperatorAreas + where, "MEAS_ID", indexPage, pageSize, values.ToArray());
+            return DbHelper.Page(MeterColumns + MeterRooms + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + where, "MEAS_ID", indexPage, pageSize, values.ToArray());
         }
 
         public DataTable Meter_Moulds_Data(string areaCode)
@@ -197,10 +194,7 @@ namespace Bll.Meter
         /// </summary>
         public Result MeterAssignAllAddRun(string objFlag, Meter_Assign meter)
         {
-            string column = objFlag == "AREAS" ? "B.AREA_CODE" : objFlag == "BUILDINGS" ? "B.BUIL_CODE" : objFlag == "UNITS" ? "U.UNIT_CODE" : "R.ROOM_CODE";
-            DataTable rooms = DbHelper.Query("SELECT R.ROOM_CODE FROM ROOMS R INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE"
-                + " INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE WHERE " + column + "=@p0 ORDER BY R.ROOM_CODE", meter.ROOM_CODE);
-            AddToRooms(meter, rooms.Rows.Cast<DataRow>().Select(r => r["ROOM_CODE"].ToString()).ToList());
+            AddToRooms(meter, Rooms.Under(objFlag, meter.ROOM_CODE));
             return Done("表具批量增加成功！");
         }
 
@@ -282,7 +276,7 @@ namespace Bll.Meter
 
         public DataTable Room_Areas_Data_New(string operId)
         {
-            return DbHelper.Query("SELECT AREA_CODE, AREA_NAME FROM ROOM_AREAS WHERE AREA_CODE IN " + OperatorAreas + " ORDER BY AREA_CODE", operId);
+            return DbHelper.Query("SELECT AREA_CODE, AREA_NAME FROM ROOM_AREAS WHERE AREA_CODE IN " + Rooms.OperatorAreas + " ORDER BY AREA_CODE", operId);
         }
 
         public DataTable Room_Areas_Data(string areaCode)
@@ -308,14 +302,13 @@ namespace Bll.Meter
         /// </summary>
         public DataSet SeltMeterDesageData(string nodeId, string nodeType, string owneName, string metyCode, string meodStatus, string operId, int indexPage, int pageSize)
         {
-            string column = nodeType == "AREAS" ? "A.AREA_CODE" : nodeType == "BUILDINGS" ? "B.BUIL_CODE" : nodeType == "UNITS" ? "U.UNIT_CODE" : "R.ROOM_CODE";
             return DbHelper.Page("SELECT M.MEAS_ID, M.MEAS_CODE, M.MEAS_IS_REMOTE, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, R.ROOM_NAME, W.OWNE_NAME, T.METY_NAME, D.MEMD_NAME,"
                 + " COALESCE(G.MEDO_ID,'') AS MEDO_ID, COALESCE(G.MEDO_START_NUM, (SELECT L.MEOD_END_NUM FROM METER_DOSAGE L WHERE L.MEAS_ID=M.MEAS_ID ORDER BY L.MEOD_TIME DESC LIMIT 1), M.MEAS_INIT_READ_NUM) AS MEDO_START_NUM,"
                 + " COALESCE(G.MEOD_END_NUM,'') AS MEOD_END_NUM, COALESCE(G.MEOD_TOP_DOSAGE,0) AS MEOD_TOP_DOSAGE, COALESCE(G.MEOD_PEAK_DOSAGE,0) AS MEOD_PEAK_DOSAGE,"
                 + " COALESCE(G.MEOD_FLAT_DOSAGE,0) AS MEOD_FLAT_DOSAGE, COALESCE(G.MEOD_VALLEY_DOSAGE,0) AS MEOD_VALLEY_DOSAGE, COALESCE(G.MEOD_STATUS,1) AS MEOD_STATUS,"
                 + " COALESCE(G.MEOD_SOURCE_TYPE,'') AS MEOD_SOURCE_TYPE, COALESCE(G.MEOD_MARKET,'') AS MEOD_MARKET"
                 + MeterRooms + " LEFT JOIN METER_DOSAGE G ON G.MEAS_ID=M.MEAS_ID AND G.MEOD_TIME=@p1"
-                + " WHERE A.AREA_CODE IN " + OperatorAreas + " AND M.MEAS_METER_STATUS<>'4' AND (@p2='' OR " + column + "=@p2)"
+                + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + " AND M.MEAS_METER_STATUS<>'4' AND (@p2='' OR " + Rooms.NodeColumn(nodeType) + "=@p2)"
                 + " AND (@p3='' OR W.OWNE_NAME LIKE CONCAT('%',@p3,'%')) AND (@p4='' OR M.METY_CODE=@p4) AND (@p5='' OR COALESCE(G.MEOD_STATUS,1)=@p5)",
                 "MEAS_ID", indexPage, pageSize, operId, ThisMonth, nodeId, owneName, metyCode, meodStatus);
         }

@@ -13,9 +13,6 @@ namespace Bll.StatisticsReport
     /// </summary>
     public class BLL_StatisticsReport
     {
-        private const string RoomPath = " FROM ROOMS R INNER JOIN ROOM_UNITS U ON U.UNIT_CODE=R.UNIT_CODE INNER JOIN ROOM_BUILDINGS B ON B.BUIL_CODE=U.BUIL_CODE"
-            + " INNER JOIN ROOM_AREAS A ON A.AREA_CODE=B.AREA_CODE";
-
         private const string Owner = "(SELECT O.OWNE_NAME FROM ROOM_OWNER_JOIN J INNER JOIN OWNERS O ON O.OWNE_CODE=J.OWNE_CODE WHERE J.ROOM_CODE=R.ROOM_CODE AND J.OWJO_IFNOT=1 ORDER BY J.OWJO_CODE LIMIT 1)";
 
         private const string Due = "F.CHFE_TOTAL+F.CHFE_LATE_FEE";
@@ -49,9 +46,9 @@ namespace Bll.StatisticsReport
         public DataTable SeltFeeReportInfo(string operId, string areaCode, string builCode, string start, string end)
         {
             return DbHelper.Query("SELECT A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, R.ROOM_NAME, " + Owner + " AS OWNE_NAME, COALESCE(SUM(" + Due + "),0) AS CHFE_TOTAL,"
-                + " COALESCE(SUM(" + Paid + "),0) AS CHFE_FACT_TOTAL, COALESCE(SUM(" + Due + "),0)-COALESCE(SUM(" + Paid + "),0) AS CHFE_W_TOTAL" + RoomPath
+                + " COALESCE(SUM(" + Paid + "),0) AS CHFE_FACT_TOTAL, COALESCE(SUM(" + Due + "),0)-COALESCE(SUM(" + Paid + "),0) AS CHFE_W_TOTAL" + Rooms.Path
                 + " LEFT JOIN CHARGE_FEE F ON F.ROOM_CODE=R.ROOM_CODE AND F.CHFE_STATUS<>0 AND F.CHFE_TIME BETWEEN @p3 AND @p4"
-                + " WHERE A.AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p0) AND (@p1='' OR A.AREA_CODE=@p1) AND (@p2='' OR B.BUIL_CODE=@p2)"
+                + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + " AND (@p1='' OR A.AREA_CODE=@p1) AND (@p2='' OR B.BUIL_CODE=@p2)"
                 + " GROUP BY R.ROOM_CODE, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, R.ROOM_NAME ORDER BY R.ROOM_CODE", operId, areaCode, builCode, Month(start), Month(end));
         }
 
@@ -70,7 +67,7 @@ namespace Bll.StatisticsReport
         /// </summary>
         public DataTable ROOMS(string type, string code)
         {
-            return DbHelper.Query("SELECT R.ROOM_CODE, " + Owner + " AS OWNE_NAME" + RoomPath + " WHERE @p0='' OR " + Scope(type) + "=@p0 ORDER BY R.ROOM_CODE", code);
+            return DbHelper.Query("SELECT R.ROOM_CODE, " + Owner + " AS OWNE_NAME" + Rooms.Path + " WHERE @p0='' OR " + Scope(type) + "=@p0 ORDER BY R.ROOM_CODE", code);
         }
 
         public DataTable ROOM_COMPANYS()
@@ -114,7 +111,7 @@ namespace Bll.StatisticsReport
         public decimal Beginning_Balance(string typeD, string typeList, string chitCode, string month)
         {
             return Convert.ToDecimal(DbHelper.Scalar("SELECT COALESCE(SUM(" + string.Format(BalanceAt, "C.ACCO_CODE") + "),0) FROM CHARGE_ACCOUNTS C INNER JOIN ROOMS R ON R.ROOM_CODE=C.ROOM_CODE"
-                + RoomPath.Replace(" FROM ROOMS R", "") + " WHERE C.ACCO_TYPE=1 AND C.CHIT_CODE=@p1 AND " + Scope(typeD) + "=@p2", FirstDay(month), chitCode, typeList));
+                + Rooms.Path.Replace(" FROM ROOMS R", "") + " WHERE C.ACCO_TYPE=1 AND C.CHIT_CODE=@p1 AND " + Scope(typeD) + "=@p2", FirstDay(month), chitCode, typeList));
         }
 
         /// <summary>
@@ -137,7 +134,7 @@ namespace Bll.StatisticsReport
             return DbHelper.Query("SELECT I.CHIT_CODE, I.CHIT_NAME, COALESCE(SUM(" + Due + "),0) AS CHFE_TOTAL, COALESCE(SUM(" + Paid + "),0) AS CHFE_FACT_TOTAL,"
                 + " COALESCE(SUM(F.CHFE_NUM),0) AS CHFE_NUM, COALESCE(SUM(CASE WHEN F.CHFE_STATUS=3 THEN F.CHFE_NUM ELSE 0 END),0) AS YJ_CHFE_NUM,"
                 + " CAST(COUNT(DISTINCT F.ROOM_CODE) AS SIGNED) AS Z_ROOM, CAST(COUNT(DISTINCT CASE WHEN F.CHFE_STATUS=3 THEN F.ROOM_CODE END) AS SIGNED) AS YJ_ROOM"
-                + " FROM CHARGE_FEE F INNER JOIN CHARGE_ITEM I ON I.CHIT_CODE=F.CHIT_CODE INNER JOIN ROOMS R ON R.ROOM_CODE=F.ROOM_CODE" + RoomPath.Replace(" FROM ROOMS R", "")
+                + " FROM CHARGE_FEE F INNER JOIN CHARGE_ITEM I ON I.CHIT_CODE=F.CHIT_CODE INNER JOIN ROOMS R ON R.ROOM_CODE=F.ROOM_CODE" + Rooms.Path.Replace(" FROM ROOMS R", "")
                 + " WHERE F.CHFE_STATUS<>0 AND F.CHFE_TIME BETWEEN @p0 AND @p1 AND " + Scope(typeD) + "=@p2 GROUP BY I.CHIT_CODE, I.CHIT_NAME ORDER BY I.CHIT_CODE",
                 Month(start), Month(end), typeList);
         }
@@ -170,12 +167,10 @@ namespace Bll.StatisticsReport
         /// </summary>
         public DataSet seltOwnerHandinFee(Hashtable p, int indexPage, int pageSize)
         {
-            string nodeType = p["nodeType"].ToString();
-            string column = nodeType == "AREAS" ? "A.AREA_CODE" : nodeType == "BUILDINGS" ? "B.BUIL_CODE" : nodeType == "UNITS" ? "U.UNIT_CODE" : "R.ROOM_CODE";
             string rooms = "SELECT R.ROOM_CODE, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, R.ROOM_NAME, " + Owner + " AS OWNE_NAME,"
-                + " COALESCE(SUM(" + Due + "),0) AS CHFE_TOTAL, COALESCE(SUM(" + Paid + "),0) AS CHFE_FACT_TOTAL" + RoomPath
+                + " COALESCE(SUM(" + Due + "),0) AS CHFE_TOTAL, COALESCE(SUM(" + Paid + "),0) AS CHFE_FACT_TOTAL" + Rooms.Path
                 + " INNER JOIN CHARGE_FEE F ON F.ROOM_CODE=R.ROOM_CODE AND F.CHFE_STATUS<>0 AND F.CHFE_TIME BETWEEN @p0 AND @p1"
-                + " WHERE A.AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=@p2) AND (@p3='' OR " + column + "=@p3)"
+                + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas.Replace("@p0", "@p2") + " AND (@p3='' OR " + Rooms.NodeColumn(p["nodeType"].ToString()) + "=@p3)"
                 + " GROUP BY R.ROOM_CODE, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, R.ROOM_NAME";
             return DbHelper.Page("SELECT T.*, CASE WHEN T.CHFE_FACT_TOTAL>=T.CHFE_TOTAL THEN 1 ELSE 0 END AS HANDIN_FEE_STATUS FROM (" + rooms + ") T"
                 + " WHERE T.OWNE_NAME LIKE CONCAT('%',@p4,'%') OR @p4='' HAVING @p5='' OR HANDIN_FEE_STATUS=@p5", "ROOM_CODE", indexPage, pageSize,
