@@ -99,6 +99,7 @@ namespace LANRANIA.Tests
             PaymentManagementController c = Open(new PaymentManagementController(), admin);
             Assert.StartsWith("OK", c.Charge_Fee_Run("2026-10,", "1", "100", "0", "120"));
             DbHelper.Execute("UPDATE CHARGE_INFO SET CHIN_TIME='2026-12-01 10:00:00'");
+            System.Threading.Thread.Sleep(1000); // a receipt's serial is the operator and the second, plus two random digits
             Assert.StartsWith("OK", c.Charge_Fee_Run("2026-11,", "1", "200", "0", "165"));
             string list = (string)((ViewResult)c.Charge_Info("1")).ViewData["ThisList"];
             Assert.Equal(1, list.Split(new[] { "Data_Run(" }, StringSplitOptions.None).Length - 1);

@@ -20,6 +20,7 @@ namespace LANRANIA.Tests
             for (int i = 0; i < 4; i++) carry.CarrryDataMethod(Form("areacode", "1", "carrydate", "2026-11", "value", i.ToString()));
             PaymentManagementController pay = Open(new PaymentManagementController(), admin);
             Assert.StartsWith("OK", pay.Charge_Fee_Run("2026-11,", "1", "165", "0", "165"));
+            System.Threading.Thread.Sleep(1000); // a receipt's serial is the operator and the second, plus two random digits
             Assert.StartsWith("OK", pay.Charge_Fee_Run("2026-11,", "2", "200", "0", "150"));
             return admin;
         }
