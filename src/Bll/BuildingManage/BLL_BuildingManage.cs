@@ -116,20 +116,8 @@ namespace Bll.BuildingManage
         public DataSet GetRoomsInfo(Hashtable query, int pageSize)
         {
             List<object> values = new List<object> { query["OPERID"] };
-            string where = " WHERE B.AREA_CODE IN " + Rooms.OperatorAreas;
-            foreach (string column in new[] { "AREA_CODE", "BUIL_CODE", "UNIT_CODE", "ROTY_CODE", "ORTY_CODE", "CHTY_CODE", "ROOM_STATUS" })
-            {
-                if (query[column] != null && query[column].ToString() != "")
-                {
-                    where += " AND " + (column == "AREA_CODE" || column == "BUIL_CODE" ? "B." : "R.") + column + "=@p" + values.Count;
-                    values.Add(query[column]);
-                }
-            }
-            if (query["ROOM_NAME"] != null)
-            {
-                where += " AND R.ROOM_NAME LIKE CONCAT('%',@p" + values.Count + ",'%')";
-                values.Add(query["ROOM_NAME"]);
-            }
+            string where = " WHERE B.AREA_CODE IN " + Rooms.OperatorAreas + Filters.Where(query, values,
+                new[] { "B.AREA_CODE", "B.BUIL_CODE", "R.UNIT_CODE", "R.ROTY_CODE", "R.ORTY_CODE", "R.CHTY_CODE", "R.ROOM_STATUS" }, new[] { "R.ROOM_NAME" });
             return DbHelper.Page("SELECT R.*, A.AREA_NAME, B.BUIL_NAME, U.UNIT_NAME, T.ROTY_NAME, C.CHTY_NAME" + Rooms.Path
                 + " LEFT JOIN PARAM_ROOM_TYPE T ON T.ROTY_CODE=R.ROTY_CODE"
                 + " LEFT JOIN CHARGE_TYPE C ON C.CHTY_CODE=R.CHTY_CODE" + where,

@@ -237,15 +237,7 @@ namespace Bll.ChargeForType
         public DataSet SeltAccountsDetailInfo(Hashtable query, int pageSize)
         {
             List<object> values = new List<object> { query["OPERID"] };
-            string where = "";
-            foreach (string column in new[] { "ROOM_CODE", "CHIN_SEIRAL", "ACUD_TYPE" })
-            {
-                if (query[column] != null && query[column].ToString() != "")
-                {
-                    where += " AND " + (column == "ROOM_CODE" ? "A." : "D.") + column + "=@p" + values.Count;
-                    values.Add(query[column]);
-                }
-            }
+            string where = Filters.Where(query, values, new[] { "A.ROOM_CODE", "D.CHIN_SEIRAL", "D.ACUD_TYPE" }, new string[0]);
             return DbHelper.Page("SELECT D.ACUD_ID, D.ACCO_CODE, A.ROOM_CODE, R.ROOM_NAME, CASE WHEN A.ACCO_TYPE=0 THEN '基本账户' ELSE I.CHIT_NAME END AS CHIT_NAME,"
                 + " D.ACUD_TYPE, D.ACUD_MONEY, D.ACUD_BALANCE, D.CHIN_SEIRAL, D.ACUD_MARKET, D.ACUD_TIME, O.OPER_NAME FROM CHARGE_ACCOUNT_DETAIL D"
                 + " INNER JOIN CHARGE_ACCOUNTS A ON A.ACCO_CODE=D.ACCO_CODE INNER JOIN ROOMS R ON R.ROOM_CODE=A.ROOM_CODE"

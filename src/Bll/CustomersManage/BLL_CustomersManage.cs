@@ -13,28 +13,10 @@ namespace Bll.CustomersManage
     /// </summary>
     public class BLL_CustomersManage
     {
-        /// <summary>
-        /// 条件：表单中有值的查询项，列 "别名.列名" 对应表单项 "列名"
-        /// </summary>
-        private static string Where(Hashtable query, List<object> values, string[] equal, string[] like)
-        {
-            string where = "";
-            foreach (string column in equal.Concat(like))
-            {
-                object value = query[column.Substring(column.IndexOf('.') + 1)];
-                if (value != null && value.ToString() != "")
-                {
-                    where += " AND " + column + (like.Contains(column) ? " LIKE CONCAT('%',@p" + values.Count + ",'%')" : "=@p" + values.Count);
-                    values.Add(value);
-                }
-            }
-            return where;
-        }
-
         public DataSet GetOwnersInfo(Hashtable query, int pageSize)
         {
             List<object> values = new List<object>();
-            string where = Where(query, values, new[] { "O.OWNE_TYPE", "O.OWNE_STATUS", "P.OWPE_SEX" }, new[] { "O.OWNE_NAME", "O.OWNE_PHONE" });
+            string where = Filters.Where(query, values, new[] { "O.OWNE_TYPE", "O.OWNE_STATUS", "P.OWPE_SEX" }, new[] { "O.OWNE_NAME", "O.OWNE_PHONE" });
             return DbHelper.Page("SELECT O.*, P.OWPE_SEX, P.OWPE_IDCARD, C.COTY_CODE FROM OWNERS O LEFT JOIN OWNER_PEOPLE P ON P.OWNE_CODE=O.OWNE_CODE"
                 + " LEFT JOIN OWNER_COMPANY C ON C.OWNE_CODE=O.OWNE_CODE WHERE 1=1" + where, "OWNE_CODE", int.Parse(query["indexPage"].ToString()), pageSize, values.ToArray());
         }
@@ -97,7 +79,7 @@ namespace Bll.CustomersManage
         public DataSet GetOwnerJoinInfo(Hashtable query, int pageSize)
         {
             List<object> values = new List<object> { query["OPERID"] };
-            string where = Where(query, values, new[] { "O.OWNE_TYPE", "J.OWJO_IFNOT", "J.ROOM_CODE" }, new[] { "O.OWNE_NAME", "R.ROOM_NAME" });
+            string where = Filters.Where(query, values, new[] { "O.OWNE_TYPE", "J.OWJO_IFNOT", "J.ROOM_CODE" }, new[] { "O.OWNE_NAME", "R.ROOM_NAME" });
             return DbHelper.Page("SELECT J.*, O.OWNE_NAME, O.OWNE_TYPE, R.ROOM_NAME, U.UNIT_NAME, B.BUIL_NAME, A.AREA_NAME" + Rooms.Path
                 + " INNER JOIN ROOM_OWNER_JOIN J ON J.ROOM_CODE=R.ROOM_CODE INNER JOIN OWNERS O ON O.OWNE_CODE=J.OWNE_CODE"
                 + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + where,

@@ -32,21 +32,7 @@ namespace Bll.Meter
         public DataSet GetMeterAssignInfo(Hashtable query, int indexPage, int pageSize)
         {
             List<object> values = new List<object> { query["OPERID"] };
-            string where = "";
-            foreach (string column in new[] { "M.METY_CODE", "M.MEAS_IS_REMOTE", "M.MEAS_CODE", "A.AREA_CODE", "M.MEAS_METER_STATUS" })
-            {
-                object value = query[column.Substring(2)];
-                if (value != null && value.ToString() != "")
-                {
-                    where += " AND " + column + "=@p" + values.Count;
-                    values.Add(value);
-                }
-            }
-            if (query["ROOM_NAME"] != null && query["ROOM_NAME"].ToString() != "")
-            {
-                where += " AND R.ROOM_NAME LIKE CONCAT('%',@p" + values.Count + ",'%')";
-                values.Add(query["ROOM_NAME"]);
-            }
+            string where = Filters.Where(query, values, new[] { "M.METY_CODE", "M.MEAS_IS_REMOTE", "M.MEAS_CODE", "A.AREA_CODE", "M.MEAS_METER_STATUS" }, new[] { "R.ROOM_NAME" });
             return DbHelper.Page(MeterColumns + MeterRooms + " WHERE A.AREA_CODE IN " + Rooms.OperatorAreas + where, "MEAS_ID", indexPage, pageSize, values.ToArray());
         }
 
