@@ -9,7 +9,7 @@
   小区 <%= Html.DropDownList("AREA_CODE") %> 名称 <input name="CHIT_NAME" /> 类型 <%= Html.DropDownList("CHIT_TYPE") %><br />
   小数位数 <%= Html.DropDownList("CHIT_PRECISION") %> 进位方式 <%= Html.DropDownList("CHIT_ROUND") %> 收费方式 <%= Html.DropDownList("CHIT_ACCOUNT_USE_TYPE") %><br />
   缴费期限 <%= Html.DropDownList("CHIT_DUE_TIME") %> 状态 <%= Html.DropDownList("CHIT_IS_USE") %> 抄表项目 <%= Html.DropDownList("MEOB_CODE") %><br />
-  <input type="submit" value="保存" /> <input type="button" value="新增" onclick="reset()" />
+  <input type="submit" value="保存" /> <input type="button" value="新增" onclick="rowId = ''; this.form.reset()" />
   <input type="button" value="删除" onclick="del()" /> <input type="button" value="价格" onclick="prices()" />
 </form>
 <div id="message"></div>

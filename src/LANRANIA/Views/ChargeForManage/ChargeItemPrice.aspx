@@ -12,7 +12,7 @@
   开始 <input name="CHPR_START_TIME" /> 结束 <input name="CHPR_END_TIME" /> 单价（属性默认价） <input name="CHPR_DEFAULT_PRICE" value="0" /><br />
   周期公式 <input name="CHPR_NUM_FORMULA" /> 价格公式 <input name="CHPR_PRICE_FORMULA" /> <a href="#" onclick="return formulaItems()">可引用的条目</a><br />
   阶梯（起始用量,截止用量,单价；每行一档）<br /><textarea name="steps" rows="3" cols="40"></textarea><br />
-  <input type="submit" value="保存" /> <input type="button" value="新增" onclick="reset()" />
+  <input type="submit" value="保存" /> <input type="button" value="新增" onclick="priceCode = ''; this.form.reset()" />
 </form>
 <div id="message"></div>
 <div id="extra"></div>

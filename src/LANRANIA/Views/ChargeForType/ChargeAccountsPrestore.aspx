@@ -29,7 +29,13 @@ function save() {
     });
     post('/ChargeForType/' + (add ? 'SaveChargeAccountsPrestore' : 'BackChargeAccountsPrestore'),
         { accountSerialNumber: document.getElementById('serial').textContent, accoCodeAndDeposit: deposit, accoCodeAndBalance: balance },
-        function (r) { showResult(r); load(); });
+        function (r) { showResult(r); load(); if (r.Flag) newSerial(); });
+}
+// each deposit or refund gets its own serial: the page makes a new one each time it is asked for
+function newSerial() {
+    fetch(location.href).then(function (p) { return p.text(); }).then(function (t) {
+        document.getElementById('serial').textContent = new DOMParser().parseFromString(t, 'text/html').getElementById('serial').textContent;
+    });
 }
 load();
 </script>

@@ -11,8 +11,8 @@
 <div id="grid"></div>
 <table><tr><td valign="top" style="min-width:200px"><ul id="tree"></ul></td><td valign="top">
   选中：<span id="node"></span><div id="rooms"></div>
-  <input type="button" value="为选中房屋装表" onclick="open('Add')" /> <input type="button" value="批量修改选中房屋的表" onclick="open('Edit')" />
-  <input type="button" value="批量删除选中房屋的表" onclick="open('Del')" /> <input type="button" value="为节点下全部房屋装表" onclick="open('Tree')" />
+  <input type="button" value="为选中房屋装表" onclick="openForm('Add')" /> <input type="button" value="批量修改选中房屋的表" onclick="openForm('Edit')" />
+  <input type="button" value="批量删除选中房屋的表" onclick="openForm('Del')" /> <input type="button" value="为节点下全部房屋装表" onclick="openForm('Tree')" />
 </td></tr></table>
 <form id="openPage" method="post" action="/Meter/Meter_Assign_All_Add" target="work">
   <input type="hidden" name="PAGE_TYPE" /><input type="hidden" name="ROOM_CODE" /><input type="hidden" name="AREA_CODE" /><input type="hidden" name="OBJ_FLAG" />
@@ -38,7 +38,7 @@ roomTree(function (n) {
         document.getElementById('rooms').innerHTML = store.root.map(function (r) { return '<label><input type="checkbox" name="room" value="' + r.NODE_ID + '" />' + r.NODE_TEXT + '</label> '; }).join('');
     });
 });
-function open(type) {
+function openForm(type) {
     var f = document.getElementById('openPage'), rooms = Array.prototype.map.call(document.querySelectorAll('[name=room]:checked'), function (c) { return c.value; });
     if (type == 'Tree' ? !node : !rooms.length) { showResult('请先选择节点或房屋'); return; }
     f.PAGE_TYPE.value = type; f.AREA_CODE.value = area; f.OBJ_FLAG.value = node.NODE_TYPE;

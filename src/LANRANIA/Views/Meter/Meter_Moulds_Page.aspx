@@ -10,8 +10,8 @@
 <% } else { %>
 <form id="f" onsubmit="return save('Mould_Detail_Add_Run')">
   模板 <%= Html.Encode(ViewData["MEMO_NAME"]) %><input type="hidden" name="MEMO_CODE_D" value="<%= Html.Encode(Request.QueryString["MEMO_CODE"]) %>" />
-  明细名称 <input name="MEMD_NAME_D" /> 表类型 <%= Html.DropDownList("METY_CODE_D", (IEnumerable<SelectListItem>)ViewData["METY_CODE"]) %>
-  表计对象 <%= Html.DropDownList("MEOB_CODE_D", (IEnumerable<SelectListItem>)ViewData["MEOB_CODE"]) %> <input type="submit" value="保存" />
+  明细名称 <input name="MEMD_NAME_D" /> 表类型 <%= Html.DropDownList("METY_CODE_D", (IEnumerable<SelectListItem>)ViewData["METY_CODE"], new { required = "required" }) %>
+  表计对象 <%= Html.DropDownList("MEOB_CODE_D", (IEnumerable<SelectListItem>)ViewData["MEOB_CODE"], new { required = "required" }) %> <input type="submit" value="保存" />
 </form>
 <% } %>
 <div id="message"></div>

@@ -10,7 +10,7 @@
 到 <select id="eYear"><%= ViewData["YearList"] %></select>-<select id="eMonth"><%= ViewData["MonthList"] %></select>
 <input type="button" value="查询" onclick="load()" /> <input type="button" value="导出Excel" onclick="exportTable('report', '项目收款统计', '/StatisticsReport/Project_Report')" />
 <table id="report" border="1" cellspacing="0">
-  <tr><th>项目</th><th>期初</th><th>期末</th><th>应收</th><th>实收</th><th>欠收</th><th>收缴率</th><th>应收量</th><th>实收量</th><th>欠收量</th><th>户数</th><th>已缴户数</th><th>未缴户数</th><th>缴户率</th></tr>
+  <tr><th>项目</th><th>期初</th><th>期末</th><th>应收</th><th>实收</th><th>欠收</th><th>应收量</th><th>实收量</th><th>欠收量</th><th>户数</th><th>已缴户数</th><th>未缴户数</th><th>收缴率</th></tr>
   <tbody id="rows"></tbody>
 </table>
 <script>
