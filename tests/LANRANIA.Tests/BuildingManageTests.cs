@@ -21,7 +21,9 @@ namespace LANRANIA.Tests
             FakeSession admin = AdminWithArea();
             BuildingManageController upload = Open(new BuildingManageController(), admin, "?imageType", "building3");
             Request(upload).FileValues.Items.Add(new FakeFile { Name = "楼.gif", Bytes = new byte[] { 71, 73, 70 } });
+            Request(upload).FileValues.Items.Add(new FakeFile { Name = "门.gif", Bytes = new byte[] { 71, 73, 70 } });
             upload.ImageUploadSave();
+            Request(upload).FileValues.Items.RemoveAt(1);
             Request(upload).FileValues.Items[0].Name = "notes.txt";
             Assert.Equal(" 上传图片保存失败，请重新选择！", Data<Result>(upload.ImageUploadSave()).ErrorMsg);
             HttpCookie cookie = ((FakeContext)upload.HttpContext).FakeResponse.Cookies["imageNamebuilding3"];
@@ -29,10 +31,15 @@ namespace LANRANIA.Tests
             BuildingManageController c = Open(new BuildingManageController(), admin);
             Request(c).CookieValues.Add(cookie);
             Ok(c.saveRoomBuildingsInfo(Form("AREA_CODE", "1", "BUIL_NAME", "1栋", "BUTY_CODE", "", "STTY_CODE", "", "pageNumber", "3")));
-            string name = HttpUtility.UrlDecode(cookie.Value);
-            Assert.EndsWith("楼.gif", name);
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Content/Images/Building", name)));
-            Assert.Contains("\"PHOTO_NAME\":\"" + name + "\"", c.SeltRoomBuildingsPhoto(Form("rowId", "1")));
+            string[] names = HttpUtility.UrlDecode(cookie.Value).Split('&');
+            Assert.Equal(2, names.Length);
+            Assert.EndsWith("门.gif", names[0]);
+            Assert.EndsWith("楼.gif", names[1]);
+            foreach (string name in names)
+            {
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Content/Images/Building", name)));
+                Assert.Contains("\"PHOTO_NAME\":\"" + name + "\"", c.SeltRoomBuildingsPhoto(Form("rowId", "1")));
+            }
         }
 
         [Fact]

@@ -45,6 +45,13 @@ namespace LANRANIA.Tests
             Ok(edit.DeltRoomAreasInfo(Form("rowsId", "1,2")));
             Assert.Equal("{totalProperty:0,root:[]}", edit.SeltRoomAreasInfo(Form("AREA_NAME", "", "indexPage", "1")));
             Assert.Equal("{totalProperty:0,root:[]}", edit.SeltRoomAreasPhoto(Form("rowId", "1")));
+
+            // an administrator of type 1 manages the area he adds, and the super administrator too, once each
+            Ok(Open(new StaffManagementController(), admin).SaveOperatorIndo(Form("OPER_CODE", "op1", "OPER_NAME", "张三", "OPER_IS_USE", "1", "OPER_TYPE", "1", "powerAreaId", "", "powerRoleId", "1", "OPER_MARKET", "")));
+            LittleQuarterInfoController op = Open(new LittleQuarterInfoController(), Admin("op1", "aaa111"));
+            Ok(op.SaveRoomAreasInfo(Form("AREA_NAME", "新区", "pageNumber", "7")));
+            Assert.StartsWith("{totalProperty:1,root:[{\"AREA_CODE\":\"3\",\"AREA_NAME\":\"新区\"", op.SeltRoomAreasInfo(Form("AREA_NAME", "", "indexPage", "1")));
+            Assert.StartsWith("{totalProperty:1,", edit.SeltRoomAreasInfo(Form("AREA_NAME", "", "indexPage", "1")));
         }
     }
 }

@@ -93,6 +93,9 @@ namespace LANRANIA.Tests
             FakeSession op = Admin("op1", "aaa111");
             Assert.Equal("<li><a href=\"/StaffManagement/Module\">系统管理</a><ul><li><a href=\"/StaffManagement/Module\">模块功能管理</a></li></ul></li>", op["Main_Menu"]);
             Assert.Equal("Module_Del@Role_Edit@", op["Fun_Button"]);
+            // his role tree starts at his functions, though his role lacks their caption 系统管理
+            Assert.Equal("<ul><li><input name=\"Role_checkbox\" type=\"checkbox\" value=\"2\" />模块功能管理<ul><li><input name=\"Role_checkbox\" type=\"checkbox\" value=\"5\" />修改模块功能</li></ul></li></ul>",
+                ((ViewResult)Open(new StaffManagementController(), op).Role()).ViewData["Tree_Page"]);
         }
     }
 }

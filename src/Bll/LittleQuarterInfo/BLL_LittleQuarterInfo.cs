@@ -57,12 +57,12 @@ namespace Bll.LittleQuarterInfo
         }
 
         /// <summary>
-        /// 新小区交给超级管理员管理，并存其图片
+        /// 新小区交给超级管理员和新增它的操作员管理，并存其图片
         /// </summary>
-        public Result AddRoomAreasInfo<T>(T area, string[] images)
+        public Result AddRoomAreasInfo<T>(T area, string[] images, string operId)
         {
             long areaCode = DbHelper.Insert(area);
-            DbHelper.Execute("INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT @p0, OPER_ID FROM POWER_OPERATORS WHERE OPER_TYPE='0'", areaCode);
+            DbHelper.Execute("INSERT INTO POWER_AREA_ASSIGN (AREA_CODE, OPER_ID) SELECT @p0, OPER_ID FROM POWER_OPERATORS WHERE OPER_TYPE='0' OR OPER_ID=@p1", areaCode, operId);
             Photos.Save("ROOM_AREAS_PHOTO", "AREA_CODE", areaCode, images);
             return new Result { Flag = true, ErrorMsg = "小区信息保存成功！" };
         }

@@ -713,6 +713,7 @@ namespace LANRANIA.Controllers
                             Response.Cookies[fileName].Value = HttpUtility.UrlEncodeUnicode(saveFileName) + "&" + Request.Cookies[fileName].Value;
                         }
                         Response.Cookies[fileName].Expires = DateTime.Now.AddMinutes(5);
+                        Request.Cookies.Set(Response.Cookies[fileName]); // the next file of this request adds to this one, as the host may not show it in Request.Cookies
                     }
                 }
             }

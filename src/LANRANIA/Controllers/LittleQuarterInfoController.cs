@@ -279,7 +279,7 @@ namespace LANRANIA.Controllers
 
                 }
 
-                result = CommonBll.ILittleQuarterInfo.AddRoomAreasInfo<BDU_ROOM_AREAS>(bru, image);
+                result = CommonBll.ILittleQuarterInfo.AddRoomAreasInfo<BDU_ROOM_AREAS>(bru, image, Session["UserID"].ToString());
             }
             catch (Exception ex)
             {
