@@ -21,16 +21,15 @@ namespace StaffManagement
             List<Function> list = DbHelper.ToList<Function>(DbHelper.Query("SELECT * FROM POWER_FUNCTIONS WHERE @p0='0' OR FUNC_ID IN"
                 + " (SELECT RF.FUNC_ID FROM POWER_ROLE_FUNCTIONS RF INNER JOIN POWER_ROLE_ASSIGN A ON A.ROLE_ID=RF.ROLE_ID WHERE A.OPER_ID=@p1)"
                 + " ORDER BY MENU_SORT, FUNC_ID", userType, userId));
-            return Tree(list, null);
+            return Tree(list, list.Where(f => !list.Any(p => p.NODE_ID == f.PARENT_ID))); // the top level: functions whose parent is not held
         }
 
-        // parentId null: the top level, the functions whose parent is not in the list
-        private string Tree(List<Function> list, string parentId)
+        private string Tree(List<Function> list, IEnumerable<Function> level)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (Function f in list.Where(f => parentId == null ? !list.Any(p => p.NODE_ID == f.PARENT_ID) : f.PARENT_ID == parentId))
+            foreach (Function f in level)
             {
-                sb.Append("<li><input name=\"Role_checkbox\" type=\"checkbox\" value=\"" + f.FUNC_ID + "\" />" + HttpUtility.HtmlEncode(f.MENU_TEXT) + Tree(list, f.NODE_ID) + "</li>");
+                sb.Append("<li><input name=\"Role_checkbox\" type=\"checkbox\" value=\"" + f.FUNC_ID + "\" />" + HttpUtility.HtmlEncode(f.MENU_TEXT) + Tree(list, list.Where(c => c.PARENT_ID == f.NODE_ID)) + "</li>");
             }
             return sb.Length == 0 ? "" : "<ul>" + sb + "</ul>";
         }
