@@ -8,10 +8,13 @@ namespace LANRANIA.Tests
     public class HomeTests : TestBase
     {
         [Fact]
-        public void LogOnPageOpensAndClearsTheSession()
+        public void LogOnPageOpensAndClearsTheSessionSoTheMainPageAsksToLogOn()
         {
-            ViewResult view = (ViewResult)Open(new HomeController()).LogOn();
+            HomeController home = Open(new HomeController());
+            ViewResult view = (ViewResult)home.LogOn();
             Assert.Equal("", view.ViewData["LogOn_Message"]);
+            Assert.Equal("LogOn", ((ViewResult)home.Default()).ViewName);
+            Assert.Equal("", ((ViewResult)Open(new HomeController(), Admin()).Default()).ViewName);
         }
 
         [Fact]

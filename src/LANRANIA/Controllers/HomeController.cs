@@ -204,7 +204,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                if (Session["UserCode"] == null && Session["UserName"] == null)
+                if (string.IsNullOrEmpty(Session["UserCode"] as string) && string.IsNullOrEmpty(Session["UserName"] as string))
                 {
                     return View("LogOn");
                 }
