@@ -48,11 +48,11 @@ namespace LANRANIA.Tests
             Assert.Equal("表计对象保存成功！", Open(new MeterController(), admin, "MEOB_CODE", "1", "MEOB_NAME", "电").Meter_Objects_Add_Run());
             Assert.Equal("表类型保存成功！", Open(new MeterController(), admin, "METY_CODE", "", "METY_NAME", "电表", "METY_TYPE", "1", "METY_MODEL", "",
                 "METY_SPECS", "", "METY_MULTIPLYING_FACTOR", "1", "METY_INT_RANGE", "6", "METY_DEC_RANGE", "2").Meter_Type_Add_Run());
-            Assert.Equal("表类型修改成功！", Open(new MeterController(), admin, "METY_CODE", "2", "METY_NAME", "电表", "METY_TYPE", "电", "METY_MODEL", "DDS",
+            Assert.Equal("表类型修改成功！", Open(new MeterController(), admin, "METY_CODE", "2", "METY_NAME", "电表", "METY_TYPE", "电", "METY_MODEL", "<DDS>",
                 "METY_SPECS", "5A", "METY_MULTIPLYING_FACTOR", "2", "METY_INT_RANGE", "6", "METY_DEC_RANGE", "2").Meter_Type_Edit_Run());
             ViewResult types = (ViewResult)Open(new MeterController(), admin).Meter_Type();
             Assert.Equal("2", Text(types, "ListCount"));
-            Assert.Contains("<label>电</label></td><td><label>DDS</label></td><td><label>5A</label></td><td><label>2.00</label>", Text(types, "ThisList"));
+            Assert.Contains("<label>电</label></td><td><label>&lt;DDS&gt;</label></td><td><label>5A</label></td><td><label>2.00</label>", Text(types, "ThisList"));
 
             Assert.Equal("表类型已被使用，不能删除！", new MeterController().Meter_Type_Del_Run("1"));
             Assert.Equal("表类型删除成功！", new MeterController().Meter_Type_Del_Run("2"));

@@ -489,7 +489,7 @@ namespace LANRANIA.Controllers
                 string METY_CODE = Bll.CommonBll.IBllMeter.Meter_Mould_Detail_List(DETAIL_CODE).Rows[0]["METY_CODE"].ToString();
                 // 表类型
                 return "<option value=\"" + Bll.CommonBll.IBllMeter.Meter_Type_Data(METY_CODE).Rows[0]["METY_CODE"].ToString() + "\" selected=\"selected\">" +
-                            Bll.CommonBll.IBllMeter.Meter_Type_Data(METY_CODE).Rows[0]["METY_NAME"].ToString() + "</option>";
+                            HttpUtility.HtmlEncode(Bll.CommonBll.IBllMeter.Meter_Type_Data(METY_CODE).Rows[0]["METY_NAME"].ToString()) + "</option>";
             }
             catch (Exception ex)
             {
@@ -540,16 +540,16 @@ namespace LANRANIA.Controllers
                             "<label>" + turnRow["METY_CODE"].ToString() + "</label>" +
                         "</td>" +
                         "<td>" +
-                            "<label>" + turnRow["METY_NAME"].ToString() + "</label>" +
+                            "<label>" + HttpUtility.HtmlEncode(turnRow["METY_NAME"].ToString()) + "</label>" +
                         "</td>" +
                         "<td>" +
-                            "<label>" + turnRow["MEOB_NAME"].ToString() + "</label>" +
+                            "<label>" + HttpUtility.HtmlEncode(turnRow["MEOB_NAME"].ToString()) + "</label>" +
                         "</td>" +
                         "<td>" +
-                            "<label>" + turnRow["METY_MODEL"].ToString() + "</label>" +
+                            "<label>" + HttpUtility.HtmlEncode(turnRow["METY_MODEL"].ToString()) + "</label>" +
                         "</td>" +
                         "<td>" +
-                            "<label>" + turnRow["METY_SPECS"].ToString() + "</label>" +
+                            "<label>" + HttpUtility.HtmlEncode(turnRow["METY_SPECS"].ToString()) + "</label>" +
                         "</td>" +
                         "<td>" +
                             "<label>" + turnRow["METY_MULTIPLYING_FACTOR"].ToString() + "</label>" +
@@ -583,18 +583,18 @@ namespace LANRANIA.Controllers
 
                     ViewData["ThisList"] = ViewData["ThisList"] +
 
-                        "<td><input id=\"METY_NAME_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_NAME_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + turnRow["METY_NAME"].ToString() + "\"" +
-                        " readonly=\"readonly\" type=\"hidden\" class=\"input_150\" style=\"width: 100px\" />" + turnRow["METY_NAME"].ToString() + "</td>" +
+                        "<td><input id=\"METY_NAME_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_NAME_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + HttpUtility.HtmlEncode(turnRow["METY_NAME"].ToString()) + "\"" +
+                        " readonly=\"readonly\" type=\"hidden\" class=\"input_150\" style=\"width: 100px\" />" + HttpUtility.HtmlEncode(turnRow["METY_NAME"].ToString()) + "</td>" +
 
-                        "<td><input id=\"METY_TYPE_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_TYPE_E_" + turnRow["METY_CODE"].ToString() + "\" readonly=\"readonly\" value=\"" + turnRow["MEOB_NAME"].ToString() + "\"" +
-                        " type=\"hidden\" class=\"input_150\" style=\"width: 100px\">" + turnRow["MEOB_NAME"].ToString() + "</td>" +
+                        "<td><input id=\"METY_TYPE_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_TYPE_E_" + turnRow["METY_CODE"].ToString() + "\" readonly=\"readonly\" value=\"" + HttpUtility.HtmlEncode(turnRow["MEOB_NAME"].ToString()) + "\"" +
+                        " type=\"hidden\" class=\"input_150\" style=\"width: 100px\">" + HttpUtility.HtmlEncode(turnRow["MEOB_NAME"].ToString()) + "</td>" +
 
-                        "<td><input id=\"METY_MODEL_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_MODEL_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + turnRow["METY_MODEL"].ToString() + "\"" +
+                        "<td><input id=\"METY_MODEL_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_MODEL_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + HttpUtility.HtmlEncode(turnRow["METY_MODEL"].ToString()) + "\"" +
                         " type=\"text\" class=\"input_150\" style=\"width: 100px\" /></td>";
 
                     ViewData["ThisList"] = ViewData["ThisList"] +
 
-                        "<td><input id=\"METY_SPECS_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_SPECS_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + turnRow["METY_SPECS"].ToString() + "\"" +
+                        "<td><input id=\"METY_SPECS_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_SPECS_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + HttpUtility.HtmlEncode(turnRow["METY_SPECS"].ToString()) + "\"" +
                         " type=\"text\" class=\"input_150\" style=\"width: 100px\" /></td>" +
 
                         "<td><input id=\"METY_MULTIPLYING_FACTOR_E_" + turnRow["METY_CODE"].ToString() + "\" name=\"METY_MULTIPLYING_FACTOR_E_" + turnRow["METY_CODE"].ToString() + "\" value=\"" + turnRow["METY_MULTIPLYING_FACTOR"].ToString() + "\"" +
@@ -928,7 +928,7 @@ namespace LANRANIA.Controllers
 
 
                 // 表计类型
-                ViewData["METY_CODE"] = "<option value=\"" + MEA_INFO.Rows[0]["METY_CODE"].ToString() + "\" selected=\"selected\">" + MEA_INFO.Rows[0]["METY_NAME"].ToString() + "</option>";
+                ViewData["METY_CODE"] = "<option value=\"" + MEA_INFO.Rows[0]["METY_CODE"].ToString() + "\" selected=\"selected\">" + HttpUtility.HtmlEncode(MEA_INFO.Rows[0]["METY_NAME"].ToString()) + "</option>";
 
                 // 表计对象
                 ViewData["MEOB_CODE"] = "<option value=\"" + MEA_INFO.Rows[0]["MEOB_CODE"].ToString() + "\" selected=\"selected\">" + MEA_INFO.Rows[0]["MEOB_NAME"].ToString() + "</option>";
@@ -985,7 +985,7 @@ namespace LANRANIA.Controllers
                             AREA_CODE = AREA_CODE + "<tr align=\"center\">" +
                                         "<td class=\"gray_border_right gray_border_bottom\">";
                             AREA_CODE = AREA_CODE + X_ROW["MEMD_NAME"].ToString();
-                            AREA_CODE = AREA_CODE + "(表类型：" + Bll.CommonBll.IBllMeter.Meter_Type_Data(X_ROW["METY_CODE"].ToString()).Rows[0]["METY_NAME"].ToString() + ")";
+                            AREA_CODE = AREA_CODE + "(表类型：" + HttpUtility.HtmlEncode(Bll.CommonBll.IBllMeter.Meter_Type_Data(X_ROW["METY_CODE"].ToString()).Rows[0]["METY_NAME"].ToString()) + ")";
                             AREA_CODE = AREA_CODE + "(表计对象：" + Bll.CommonBll.IBllMeter.Meter_Objects_Data(X_ROW["MEOB_CODE"].ToString()).Rows[0]["MEOB_NAME"].ToString() + ")";
                             AREA_CODE = AREA_CODE + "</td>" +
                                          "<td class=\"gray_border_right gray_border_bottom\">&nbsp;" +
@@ -1280,7 +1280,7 @@ namespace LANRANIA.Controllers
                         "<td >&nbsp;" + D_ROW["AREA_NAME"].ToString() + " - " + D_ROW["BUIL_NAME"].ToString() + " - " + D_ROW["UNIT_NAME"].ToString() + " - " + D_ROW["ROOM_NAME"].ToString() + " " +
                         "</td>" +
                         "<td>&nbsp;" + D_ROW["OWNE_NAME"].ToString() + "</td>" +
-                        "<td>&nbsp;" + D_ROW["METY_NAME"].ToString() + "</td>" +
+                        "<td>&nbsp;" + HttpUtility.HtmlEncode(D_ROW["METY_NAME"].ToString()) + "</td>" +
                         "<td>&nbsp;" + D_ROW["MEMD_NAME"].ToString() + "</td>" +
                         "<td>&nbsp;" + D_ROW["SITY_NAME"].ToString() + "</td>" +
                         "<td>&nbsp;" + METER_STATUS.ToString() + "</td>" +
@@ -1360,7 +1360,7 @@ namespace LANRANIA.Controllers
                         string UPDATE_TYPE = "";
                         string MEOD_STATUS = "";
                         string MEOD_STATUS_NAME = "";
-                        DataTable Meter_Dosage_Data = Bll.CommonBll.IBllMeter.Meter_Dosage_Data(D_ROW["MEAS_ID"].ToString(), DateTime.Now.ToString("yyyyMM"));
+                        DataTable Meter_Dosage_Data = Bll.CommonBll.IBllMeter.Meter_Dosage_Data(D_ROW["MEAS_ID"].ToString(), DateTime.Now.ToString("yyyy-MM"));
                         if (Meter_Dosage_Data.Rows.Count > 0)
                         {
                             MEDO_ID = Meter_Dosage_Data.Rows[0]["MEDO_ID"].ToString();
@@ -1401,7 +1401,7 @@ namespace LANRANIA.Controllers
                             "<td class=\"gray_border_left\">" + D_ROW["AREA_NAME"].ToString() + " - " + D_ROW["BUIL_NAME"].ToString() + " - " + D_ROW["UNIT_NAME"].ToString() + " - " + D_ROW["ROOM_NAME"].ToString() +
                             "</td>" +
                             "<td>" + D_ROW["OWNE_NAME"].ToString() + "</td>" +
-                            "<td>" + D_ROW["METY_NAME"].ToString() + "</td>" +
+                            "<td>" + HttpUtility.HtmlEncode(D_ROW["METY_NAME"].ToString()) + "</td>" +
                             "<td>" + D_ROW["MEMD_NAME"].ToString() + "</td>" +
                             "<td>" + D_ROW["SITY_NAME"].ToString() + "</td>" +
                             "<td>" + METER_STATUS.ToString() + "</td>" +
@@ -1412,7 +1412,7 @@ namespace LANRANIA.Controllers
                         RowCount += 1;
                     }
                 }
-                ViewData["ListCount"] = Meter_Assign_Info.Rows.Count.ToString();
+                ViewData["ListCount"] = RowCount.ToString();
             }
             catch (Exception ex)
             {
