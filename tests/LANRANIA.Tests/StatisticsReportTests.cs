@@ -1,5 +1,6 @@
 using System;
 using System.Web.Mvc;
+using Common;
 using LANRANIA.Controllers;
 using Xunit;
 
@@ -34,8 +35,9 @@ namespace LANRANIA.Tests
             Assert.Contains("\"ROOM_NAME\":\"101\",\"OWNE_NAME\":\"\",\"CHFE_TOTAL\":\"165.000\",\"CHFE_FACT_TOTAL\":\"165.000\",\"CHFE_W_TOTAL\":\"0.000\"", rooms);
             Assert.Contains("\"ROOM_NAME\":\"201\",\"OWNE_NAME\":\"\",\"CHFE_TOTAL\":\"120.000\",\"CHFE_FACT_TOTAL\":\"0.000\",\"CHFE_W_TOTAL\":\"120.000\"", rooms);
 
+            DbHelper.Execute("UPDATE ROOM_AREAS SET AREA_NAME='花园<小区>'");
             string area = c.Fee_Report_List("1", "2026-11", ThisMonth).Replace("\r\n", "").Replace(" ", "");
-            Assert.StartsWith("<tr><td>花园小区</td><td>0</td><td>50</td><td>15</td><td>15</td><td>45</td><td>45</td><td>0</td>", area);
+            Assert.StartsWith("<tr><td>花园&lt;小区&gt;</td><td>0</td><td>50</td><td>15</td><td>15</td><td>45</td><td>45</td><td>0</td>", area);
             Assert.EndsWith("<td>540</td><td>270</td><td>270</td><td>585</td><td>315</td><td>270</td><td>&nbsp;53.85%</td></tr>", area);
         }
 

@@ -93,7 +93,7 @@ namespace LANRANIA.Controllers
                     dt = Bll.CommonBll.IStatisticsReport.ROOMS(TYPE, "");
                     foreach (DataRow dr1 in dt.Rows)
                     {
-                        Balance_List += "<tr><td>" + dr1["OWNE_NAME"].ToString() + "</td>";
+                        Balance_List += "<tr><td>" + HttpUtility.HtmlEncode(dr1["OWNE_NAME"].ToString()) + "</td>";
 
                         DataTable Balance_D = Balance(TYPE, dr1["ROOM_CODE"].ToString(), S_TIME, E_TIME);
                         Balance_List += G_Data(Balance_D);
@@ -103,7 +103,7 @@ namespace LANRANIA.Controllers
                     dt = Bll.CommonBll.IStatisticsReport.ROOM_COMPANYS();
                     foreach (DataRow dr1 in dt.Rows)
                     {
-                        Balance_List += "<tr><td>" + dr1["COMP_NAME"].ToString() + "</td>";
+                        Balance_List += "<tr><td>" + HttpUtility.HtmlEncode(dr1["COMP_NAME"].ToString()) + "</td>";
 
                         DataTable Balance_D = Balance(TYPE, dr1["COMP_CODE"].ToString(), S_TIME, E_TIME);
                         Balance_List += G_Data(Balance_D);
@@ -113,7 +113,7 @@ namespace LANRANIA.Controllers
                     dt = Bll.CommonBll.IStatisticsReport.ROOM_AREAS();
                     foreach (DataRow dr1 in dt.Rows)
                     {
-                        Balance_List += "<tr><td>" + dr1["AREA_NAME"].ToString() + "</td>";
+                        Balance_List += "<tr><td>" + HttpUtility.HtmlEncode(dr1["AREA_NAME"].ToString()) + "</td>";
 
                         DataTable Balance_D = Balance(TYPE, dr1["AREA_CODE"].ToString(), S_TIME, E_TIME);
                         Balance_List += G_Data(Balance_D);
@@ -123,7 +123,7 @@ namespace LANRANIA.Controllers
                     dt = Bll.CommonBll.IStatisticsReport.ROOM_BUILDINGS();
                     foreach (DataRow dr1 in dt.Rows)
                     {
-                        Balance_List += "<tr><td>" + dr1["BUIL_NAME"].ToString() + "</td>";
+                        Balance_List += "<tr><td>" + HttpUtility.HtmlEncode(dr1["BUIL_NAME"].ToString()) + "</td>";
 
                         DataTable Balance_D = Balance(TYPE, dr1["BUIL_CODE"].ToString(), S_TIME, E_TIME);
                         Balance_List += G_Data(Balance_D);
@@ -133,7 +133,7 @@ namespace LANRANIA.Controllers
                     dt = Bll.CommonBll.IStatisticsReport.ROOM_UNITS();
                     foreach (DataRow dr1 in dt.Rows)
                     {
-                        Balance_List += "<tr><td>" + dr1["UNIT_NAME"].ToString() + "</td>";
+                        Balance_List += "<tr><td>" + HttpUtility.HtmlEncode(dr1["UNIT_NAME"].ToString()) + "</td>";
 
                         DataTable Balance_D = Balance(TYPE, dr1["UNIT_CODE"].ToString(), S_TIME, E_TIME);
                         Balance_List += G_Data(Balance_D);
@@ -295,7 +295,7 @@ namespace LANRANIA.Controllers
             DataTable dt_BUILD = Bll.CommonBll.IStatisticsReport.ROOM_BUILDINGS();
             foreach (DataRow dr in dt_BUILD.Rows)
             {
-                ViewData["Type_Data"] = ViewData["Type_Data"] + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + dr["BUIL_NAME"].ToString() + "</option>";
+                ViewData["Type_Data"] = ViewData["Type_Data"] + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + HttpUtility.HtmlEncode(dr["BUIL_NAME"].ToString()) + "</option>";
             }
 
             for (int i = 0; i < 5; i++)
@@ -326,28 +326,28 @@ namespace LANRANIA.Controllers
                     dt_BUILD = Bll.CommonBll.IStatisticsReport.ROOM_COMPANYS();
                     foreach (DataRow dr in dt_BUILD.Rows)
                     {
-                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["COMP_CODE"].ToString() + "\">" + dr["COMP_NAME"].ToString() + "</option>";
+                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["COMP_CODE"].ToString() + "\">" + HttpUtility.HtmlEncode(dr["COMP_NAME"].ToString()) + "</option>";
                     }
                     break;
                 case "1":
                     dt_BUILD = Bll.CommonBll.IStatisticsReport.ROOM_AREAS();
                     foreach (DataRow dr in dt_BUILD.Rows)
                     {
-                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["AREA_CODE"].ToString() + "\">" + dr["AREA_NAME"].ToString() + "</option>";
+                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["AREA_CODE"].ToString() + "\">" + HttpUtility.HtmlEncode(dr["AREA_NAME"].ToString()) + "</option>";
                     }
                     break;
                 case "2":
                     dt_BUILD = Bll.CommonBll.IStatisticsReport.ROOM_BUILDINGS();
                     foreach (DataRow dr in dt_BUILD.Rows)
                     {
-                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + dr["BUIL_NAME"].ToString() + "</option>";
+                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + HttpUtility.HtmlEncode(dr["BUIL_NAME"].ToString()) + "</option>";
                     }
                     break;
                 default:
                     dt_BUILD = Bll.CommonBll.IStatisticsReport.ROOM_BUILDINGS();
                     foreach (DataRow dr in dt_BUILD.Rows)
                     {
-                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + dr["BUIL_NAME"].ToString() + "</option>";
+                        TYPE_DATA = TYPE_DATA + "<option value=\"" + dr["BUIL_CODE"].ToString() + "\">" + HttpUtility.HtmlEncode(dr["BUIL_NAME"].ToString()) + "</option>";
                     }
                     break;
             }
@@ -379,7 +379,7 @@ namespace LANRANIA.Controllers
 
                 Project_Report_List = Project_Report_List + "<td>" + dr["CHFE_NUM"].ToString() + "</td><td>" + dr["YJ_CHFE_NUM"].ToString() + "</td><td>" + (Convert.ToDouble((dr["CHFE_NUM"].ToString() != "" ? dr["CHFE_NUM"].ToString() : "0").ToString()) - Convert.ToDouble((dr["YJ_CHFE_NUM"].ToString() != "" ? dr["YJ_CHFE_NUM"].ToString() : "0").ToString())).ToString() + "</td>";
 
-                Project_Report_List = Project_Report_List + "<td>" + dr["Z_ROOM"].ToString() + "</td><td>" + dr["YJ_ROOM"].ToString() + "</td><td>" + (Convert.ToInt32((dr["Z_ROOM"].ToString() != "" ? dr["Z_ROOM"].ToString() : "0").ToString()) - Convert.ToInt32((dr["YJ_ROOM"].ToString() != "" ? dr["YJ_ROOM"].ToString() : "0").ToString())).ToString() + "</td><td>" + ((dr["CHFE_TOTAL"].ToString() != "" ? (Math.Round(Convert.ToDouble((dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString()) / Convert.ToDouble(dr["CHFE_TOTAL"].ToString()), 4) * 100).ToString() + "%" : "").ToString()) + "</td></tr>";
+                Project_Report_List = Project_Report_List + "<td>" + dr["Z_ROOM"].ToString() + "</td><td>" + dr["YJ_ROOM"].ToString() + "</td><td>" + (Convert.ToInt32((dr["Z_ROOM"].ToString() != "" ? dr["Z_ROOM"].ToString() : "0").ToString()) - Convert.ToInt32((dr["YJ_ROOM"].ToString() != "" ? dr["YJ_ROOM"].ToString() : "0").ToString())).ToString() + "</td><td>" + ((dr["CHFE_TOTAL"].ToString() != "" && Convert.ToDouble(dr["CHFE_TOTAL"].ToString()) != 0 ? (Math.Round(Convert.ToDouble((dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString()) / Convert.ToDouble(dr["CHFE_TOTAL"].ToString()), 4) * 100).ToString() + "%" : "").ToString()) + "</td></tr>";
 
             }
             return Project_Report_List;
@@ -420,7 +420,7 @@ namespace LANRANIA.Controllers
             DataTable CHARGE_ITEM = Bll.CommonBll.IStatisticsReport.Operator_Fee_Report(S_TIME.ToString() + "-01", cxy[0].ToString() + "-" + cxy[1].ToString() + "-01");
             foreach (DataRow dr in CHARGE_ITEM.Rows)
             {
-                Project_Report_List = Project_Report_List + "<tr><td>" + (dr["OPER_NAME"].ToString() != "" ? dr["OPER_NAME"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
+                Project_Report_List = Project_Report_List + "<tr><td>" + (dr["OPER_NAME"].ToString() != "" ? dr["OPER_NAME"].ToString() : "").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_TOTAL"].ToString() != "" ? dr["CHFE_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() != "" ? dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
