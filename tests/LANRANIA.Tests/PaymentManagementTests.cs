@@ -42,10 +42,14 @@ namespace LANRANIA.Tests
         public void TwoMonthsArePaidFromAccountsAndCashAndTheReceiptShowsThem()
         {
             FakeSession admin = AdminWithRoomToPay();
+            Ok(Open(new CustomersManageController(), admin).SaveOwnerInfoForm(Form("roomCode", "1", "OWNERS_OWNE_NAME", "张<三>", "OWNERS_OWNE_TYPE", "1", "OWNERS_OWNE_STATUS", "1", "PEOPLE_OWPE_SEX", "1", "PEOPLE_TITY_CODE", "")));
             PaymentManagementController c = Open(new PaymentManagementController(), admin);
             Assert.IsType<ViewResult>(c.Charge_Payment());
-            Assert.Equal(2, ((string)((ViewResult)c.Charge_Fee_Chfe_Time("1", "1")).ViewData["ThisList"]).Split(new[] { "未结清" }, StringSplitOptions.None).Length - 1);
+            string months = (string)((ViewResult)c.Charge_Fee_Chfe_Time("1", "1")).ViewData["ThisList"];
+            Assert.Equal(2, months.Split(new[] { "未结清" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(2, months.Split(new[] { "<lable>张&lt;三&gt;</lable></td><td><lable>2026-1" }, StringSplitOptions.None).Length - 1);
             Assert.Equal("没有选择有效计费期", c.Charge_Fee_Run("", "1", "0", "0", "0"));
+            Assert.Equal("登陆超时，请重新登陆", Open(new PaymentManagementController(), new FakeSession()).Charge_Fee_Run("2026-10,", "1", "0", "0", "120"));
             string serial = Paid(admin);
 
             Assert.Equal(2, ((string)((ViewResult)c.Charge_Fee_Chfe_Time("1", "1")).ViewData["ThisList"]).Split(new[] { "已结清" }, StringSplitOptions.None).Length - 1);
@@ -55,6 +59,7 @@ namespace LANRANIA.Tests
             Assert.Contains("水费", (string)((ViewResult)c.Charge_Payment_Page("2026-11", "1")).ViewData["ThisList"]);
 
             ViewResult receipt = (ViewResult)c.Receipt_Page("1", "2026-11");
+            Assert.Contains("<td>业主：张&lt;三&gt;</td>", (string)receipt.ViewData["HEAD_LIST"]);
             Assert.Contains("预存现金：225.000元</td><td>账户扣除：285元</td><td>计费期：2026-10,2026-11</td>", (string)receipt.ViewData["HEAD_LIST"]);
             Assert.Contains(serial, (string)receipt.ViewData["HEAD_LIST"]);
             Assert.Equal("285", receipt.ViewData["CHFE_TOTAL_Count"]);
@@ -69,7 +74,10 @@ namespace LANRANIA.Tests
             PaymentManagementController c = Open(new PaymentManagementController(), admin);
             Assert.IsType<ViewResult>(c.Charge_Refund());
             Assert.Contains("Data_Run('Charge_Refund_Run?CHIN_SEIRAL=" + serial + "&ROOM_CODE=1')", (string)((ViewResult)c.Charge_Info("1")).ViewData["ThisList"]);
+            Assert.Equal("退费失败，发生异常", c.Charge_Refund_Run(serial, "1", null));
+            Assert.Equal("0.000,0.000,0.000", Balances());
             Assert.Equal("退费成功," + serial, c.Charge_Refund_Run(serial, "1", "0"));
+            Assert.Equal("退费失败，该账单已退费", c.Charge_Refund_Run(serial, "1", "0"));
 
             Assert.Equal("50.000,0.000,10.000", Balances());
             Assert.Equal(3, Convert.ToInt32(DbHelper.Scalar("SELECT COUNT(*) FROM CHARGE_FEE WHERE CHFE_STATUS=4 AND CHFE_USE_ACCOUNT_TOTAL=0")));

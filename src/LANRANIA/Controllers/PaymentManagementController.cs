@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Transactions;
 using System.Web;
 using System.Web.Mvc;
 
@@ -34,14 +35,14 @@ namespace LANRANIA.Controllers
                         if (Page_CHFE_STATUS == "1")
                         {
                             Show_CHFE_STATUS = "已结清";
-                            ViewData["ThisList"] = ViewData["ThisList"] + "<tr style=\"background-color:" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "}\" onmouseover=\"this.style.background='#A8DEEA';\" onmouseout=\"this.style.background='" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "';\"><td  class=\"gray_border_left\">&nbsp;</td><td class=\"gray_border_left\"><lable>" + dr["OWNE_NAME"].ToString() + "</lable></td><td ><lable>" + dr["CHFE_TIME"].ToString() + "</lable></td><td><lable>" + dr["CHFE_LATE_FEE"].ToString() + "</lable></td><td><lable>" + dr["CHFE_TOTAL"].ToString() + "</lable></td><td><lable>" + Show_CHFE_STATUS.ToString() + "</lable></td><td><a href=\"javascript:\" onclick=\"DataSend_Page('" + "Charge_Payment_Page?CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "&CHFE_ROOM_CODE="+UrlParamForScript(CHFE_ROOM_CODE.ToString()) +"')\">详细信息</a>&nbsp;&nbsp;<a href=\"javascript:\" onclick=\"Receipt_Page_Show('Receipt_Page?ROOM_CODE=" + UrlParamForScript(CHFE_ROOM_CODE.ToString()) + "&CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "')\">回单</a></td></tr>";
+                            ViewData["ThisList"] = ViewData["ThisList"] + "<tr style=\"background-color:" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "}\" onmouseover=\"this.style.background='#A8DEEA';\" onmouseout=\"this.style.background='" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "';\"><td  class=\"gray_border_left\">&nbsp;</td><td class=\"gray_border_left\"><lable>" + HttpUtility.HtmlEncode(dr["OWNE_NAME"].ToString()) + "</lable></td><td ><lable>" + dr["CHFE_TIME"].ToString() + "</lable></td><td><lable>" + dr["CHFE_LATE_FEE"].ToString() + "</lable></td><td><lable>" + dr["CHFE_TOTAL"].ToString() + "</lable></td><td><lable>" + Show_CHFE_STATUS.ToString() + "</lable></td><td><a href=\"javascript:\" onclick=\"DataSend_Page('" + "Charge_Payment_Page?CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "&CHFE_ROOM_CODE="+UrlParamForScript(CHFE_ROOM_CODE.ToString()) +"')\">详细信息</a>&nbsp;&nbsp;<a href=\"javascript:\" onclick=\"Receipt_Page_Show('Receipt_Page?ROOM_CODE=" + UrlParamForScript(CHFE_ROOM_CODE.ToString()) + "&CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "')\">回单</a></td></tr>";
                             TR_Count++;
                         }
                     }
                     else
                     {
                         Show_CHFE_STATUS = "未结清";
-                        ViewData["ThisList"] = ViewData["ThisList"] + "<tr style=\"background-color:" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "}\" onmouseover=\"this.style.background='#A8DEEA';\" onmouseout=\"this.style.background='" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "';\"><td  class=\"gray_border_left\"><lable><input name=\"CHARGE_FEE_DATA\" type=\"checkbox\" value=\"" + dr["CHFE_TIME"].ToString() + "\" onclick=\"CHARGE_FEE_checked()\" /></lable></td><td><lable>" + dr["OWNE_NAME"].ToString() + "</lable></td><td><lable>" + dr["CHFE_TIME"].ToString() + "</lable></td><td><lable>" + dr["CHFE_LATE_FEE"].ToString() + "</lable></td><td><lable>" + dr["CHFE_TOTAL"].ToString() + "</lable></td><td><lable>" + Show_CHFE_STATUS.ToString() + "</lable></td><td><a href=\"javascript:\" onclick=\"DataSend_Page('" + "Charge_Payment_Page?CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "&CHFE_ROOM_CODE=" + UrlParamForScript(CHFE_ROOM_CODE.ToString()) + "')\">详细信息</a></td></tr>";
+                        ViewData["ThisList"] = ViewData["ThisList"] + "<tr style=\"background-color:" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "}\" onmouseover=\"this.style.background='#A8DEEA';\" onmouseout=\"this.style.background='" + (TR_Count % 2 == 0 ? "#DEF0F3" : "#FFFFFF") + "';\"><td  class=\"gray_border_left\"><lable><input name=\"CHARGE_FEE_DATA\" type=\"checkbox\" value=\"" + dr["CHFE_TIME"].ToString() + "\" onclick=\"CHARGE_FEE_checked()\" /></lable></td><td><lable>" + HttpUtility.HtmlEncode(dr["OWNE_NAME"].ToString()) + "</lable></td><td><lable>" + dr["CHFE_TIME"].ToString() + "</lable></td><td><lable>" + dr["CHFE_LATE_FEE"].ToString() + "</lable></td><td><lable>" + dr["CHFE_TOTAL"].ToString() + "</lable></td><td><lable>" + Show_CHFE_STATUS.ToString() + "</lable></td><td><a href=\"javascript:\" onclick=\"DataSend_Page('" + "Charge_Payment_Page?CHFE_TIME=" + dr["CHFE_TIME"].ToString() + "&CHFE_ROOM_CODE=" + UrlParamForScript(CHFE_ROOM_CODE.ToString()) + "')\">详细信息</a></td></tr>";
                         TR_Count++;
                     }
                 }
@@ -347,7 +348,9 @@ namespace LANRANIA.Controllers
         {
             if (CHFE_TIME_List != "")
             {
-                string CHIN_SEIRAL = "11" + LANRANIA.App_Code.ActionCommon.CreateSerialNumber(Session["UserID"].ToString());
+                // 收费全部写入或全部不写：中途出错时已记的账单与已扣的账户都不留下
+                using TransactionScope scope = new TransactionScope();
+                string CHIN_SEIRAL = "11" + LANRANIA.App_Code.ActionCommon.CreateSerialNumber(Convert.ToString(Session["UserID"]));
                 DataTable dt_CHARGE_ACCOUNTS_DATA_ACCO_TYPE;
 
                 //计费信息
@@ -371,9 +374,13 @@ namespace LANRANIA.Controllers
                         return "登陆超时，请重新登陆";
                     }
                 }
-                catch
+                catch (NullReferenceException)
                 {
                     return "登陆超时，请重新登陆";
+                }
+                catch
+                {
+                    return "收费出现异常";
                 }
 
 
@@ -503,6 +510,7 @@ namespace LANRANIA.Controllers
                             }
                         }
                     }
+                    scope.Complete();
                     return "OK" + "," + CHFE_ROOM_CODE.ToString() + "," + CHFE_TIME_List.ToString();
                 }
                 catch
@@ -569,7 +577,7 @@ namespace LANRANIA.Controllers
                         }
                     }
 
-                    ViewData["HEAD_LIST"] = ViewData["HEAD_LIST"] + "<tr style=\"background-color:#DEF0F3\"><td>业主：" + dr["OWNE_NAME"].ToString() + "</td><td>预存现金：" + ViewData["CHFE_FACT_TOTAL_COUNT"].ToString() + "元</td><td>账户扣除：" + ViewData["CHIN_FACT_TOTAL"].ToString() + "元</td>";
+                    ViewData["HEAD_LIST"] = ViewData["HEAD_LIST"] + "<tr style=\"background-color:#DEF0F3\"><td>业主：" + HttpUtility.HtmlEncode(dr["OWNE_NAME"].ToString()) + "</td><td>预存现金：" + ViewData["CHFE_FACT_TOTAL_COUNT"].ToString() + "元</td><td>账户扣除：" + ViewData["CHIN_FACT_TOTAL"].ToString() + "元</td>";
                     ViewData["HEAD_LIST"] = ViewData["HEAD_LIST"] + "<td>计费期：" + dr["CHFE_TIME_S"].ToString().Remove(dr["CHFE_TIME_S"].ToString().Length - 1) + "</td></tr>";
                     ViewData["HEAD_LIST"] = ViewData["HEAD_LIST"] + "<tr style=\"background-color:#DEF0F3\"><td colspan=\"4\">缴费流水号：" + dr["CHIN_SEIRAL"].ToString() + "&nbsp;&nbsp;&nbsp;&nbsp;时间：" + dr["CHIN_TIME"].ToString() + "</td></tr><tr><td style=\"height:10px\" colspan=\"4\"></td></tr>";
 
@@ -627,7 +635,12 @@ namespace LANRANIA.Controllers
 
             try
             {
-                
+                // 退费全部写入或全部不写：中途出错时已退的账户不留下，再退一次也不会多退
+                using TransactionScope scope = new TransactionScope();
+                if (Bll.CommonBll.IPaymentManagement.CHARGE_INFO_DATA_SEIRAL(CHIN_SEIRAL.ToString()).Rows[0]["CHIN_TYPE"].ToString() != "0")
+                {
+                    return "退费失败，该账单已退费";
+                }
                 //首先退小区账户，再退基本账户，再向账户明细中加入记录
                 DataTable dt_CHARGE_ACCOUNT_DETAIL_DATA_Return = Bll.CommonBll.IPaymentManagement.CHARGE_ACCOUNT_DETAIL_DATA(CHIN_SEIRAL.ToString());
                 foreach (DataRow dr_Return in dt_CHARGE_ACCOUNT_DETAIL_DATA_Return.Rows)
@@ -670,6 +683,7 @@ namespace LANRANIA.Controllers
                 }
                 //将账单设置为退费状态
                 Bll.CommonBll.IPaymentManagement.CHARGE_INFO_CHIN_TYPE("1", CHIN_SEIRAL.ToString());
+                scope.Complete();
                 return "退费成功" + "," + CHIN_SEIRAL.ToString();
             }
             catch
