@@ -21,7 +21,7 @@ namespace LANRANIA.Tests
         {
             CarriedDataController c = Open(new CarriedDataController(), AdminWithFees());
             Assert.IsType<ViewResult>(c.CarriedData_Views());
-            Assert.Equal("{'totalCount':4}", Data<string>(c.GetCarryCount(Form("areacode", "1", "carrydate", "2026-11"))));
+            Assert.Equal("{\"totalCount\":4}", Newtonsoft.Json.JsonConvert.SerializeObject(Data<object>(c.GetCarryCount(Form("areacode", "1", "carrydate", "2026-11")))));
             for (int i = 0; i < 4; i++)
                 Assert.Equal("{\"Flag\":true,\"ErrorMsg\":null}", c.CarrryDataMethod(Form("areacode", "1", "carrydate", "2026-11", "value", i.ToString())));
             string expected = "1,1,0,80.00,120.000;1,2,1,15.00,45.000;2,1,0,100.00,150.000;3,1,0,80.00,120.000;4,1,0,100.00,150.000";

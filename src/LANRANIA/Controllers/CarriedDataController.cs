@@ -96,7 +96,7 @@ namespace LANRANIA.Controllers
                     date = (collection.GetValue("carrydate").AttemptedValue.ToString());
                 }
                 GetCountOfhouseType = CommonBll.IBLLCarriedData.Get_roomCount(AreaStr);
-              return  Json("{'totalCount':"+GetCountOfhouseType+"}");
+              return  Json(new { totalCount = int.Parse(GetCountOfhouseType) });
 
             }
             catch(Exception e)

@@ -33,7 +33,7 @@ namespace LANRANIA.TempForm
         /// <param name="e"></param>
         protected void Button1_Click(object sender, System.EventArgs e)
         {
-            bool FailType=false;
+            bool FailType=true;
             string monthdate="2010-07";
             BLL_CarriedData bll = new BLL_CarriedData();
             ArrayList roomlist = new ArrayList();
@@ -43,7 +43,7 @@ namespace LANRANIA.TempForm
             for (int i = 0; i < temp.Count; i++)
             {
                 string roomno = temp[i].ToString();
-                FailType=bll.CarriedData(roomno, monthdate) && (i == 0 || FailType);
+                FailType=bll.CarriedData(roomno, monthdate) && FailType;
             }
             if (FailType)
                 MessageBox.Show(this, "结转成功");

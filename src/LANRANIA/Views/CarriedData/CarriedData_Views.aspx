@@ -13,7 +13,7 @@
 <div id="message"></div>
 <script>
 var form = document.getElementById('carry');
-// GetCarryCount answers a JSON string that holds {'totalCount':N}
+// GetCarryCount answers {"totalCount":N}
 function start() {
     var fields = { areacode: form.AREA_CODE.value, carrydate: form.carrydate.value, nochargevalue: form.nochargevalue.checked ? '1' : '0' };
     post('/CarriedData/GetCarryCount', fields, function (answer) {
