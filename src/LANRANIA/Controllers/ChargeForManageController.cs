@@ -433,12 +433,12 @@ namespace LANRANIA.Controllers
             catch (Exception ex)
             {
                 _logger.Error(string.Format("Method name is {0}", "SaveItemPricesInfo"), ex);
-                if (result != null)
+                if (!string.IsNullOrEmpty(result.ErrorMsg))
                 {
                     return Json(result);
                 }
                 result.Flag = false;
-                result.ErrorMsg = " 楼宇信息及楼宇图片的修改保存失败，请重新填写！";//提示信息
+                result.ErrorMsg = " 计费项目价格保存失败，请重新填写！";//提示信息
                 return Json(result);
             }
         }
@@ -559,12 +559,12 @@ namespace LANRANIA.Controllers
             catch (Exception ex)
             {
                 _logger.Error(string.Format("Method name is {0}", "SaveItemPricesInfo"), ex);
-                if (result != null)
+                if (!string.IsNullOrEmpty(result.ErrorMsg))
                 {
                     return Json(result);
                 }
                 result.Flag = false;
-                result.ErrorMsg = " 楼宇信息及楼宇图片的修改保存失败，请重新填写！";//提示信息
+                result.ErrorMsg = " 计费项目价格修改失败，请重新填写！";//提示信息
                 return Json(result);
             }
         }
