@@ -56,7 +56,7 @@ namespace Common
                     int x2 = random.Next(image.Width);
                     int y1 = random.Next(image.Height);
                     int y2 = random.Next(image.Height);
-                    g.DrawLine(new Pen(Color.Silver), x1, y1, x2, y2);
+                    using (Pen pen = new Pen(Color.Silver)) g.DrawLine(pen, x1, y1, x2, y2);
                 }
                 //字符颜色和字体
                 Color[] colors = { Color.Black, Color.Red, Color.DarkBlue, Color.Green, Color.Orange, Color.Brown, Color.DarkCyan, Color.Purple };
@@ -75,6 +75,9 @@ namespace Common
                     StringFormat format = new StringFormat();
                     format.Alignment = StringAlignment.Center;
                     g.DrawString(checkCode.ToCharArray()[i].ToString(), font, brush, rect, format);
+                    font.Dispose();
+                    brush.Dispose();
+                    format.Dispose();
                 }
                 //画图片的前景噪音点 
                 for (int i = 0; i < 100; i++)
@@ -83,7 +86,7 @@ namespace Common
                     int y = random.Next(image.Height);
                     image.SetPixel(x, y, Color.FromArgb(random.Next()));
                 }
-                g.DrawRectangle(new Pen(Color.Silver), 0, 0, image.Width - 1, image.Height - 1);
+                using (Pen pen = new Pen(Color.Silver)) g.DrawRectangle(pen, 0, 0, image.Width - 1, image.Height - 1);
 
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
                 image.Save(ms, System.Drawing.Imaging.ImageFormat.Gif);
@@ -92,7 +95,7 @@ namespace Common
                 System.Web.HttpContext.Current.Response.ContentType = "image/Gif";
                 System.Web.HttpContext.Current.Response.BinaryWrite(ms.ToArray());
             }
-            catch
+            finally
             {
                 g.Dispose();
                 image.Dispose();

@@ -69,7 +69,12 @@ namespace Obvafen.Framework.Web
                 return;
             }
             // Only this key is removed and the expiry is left alone, so the cookie and its other
-            // keys stay.
+            // keys stay: a response cookie that this request has not set yet starts empty, so the
+            // browser's keys are copied into it first.
+            if (!cookie.HasKeys && m_RequestCookies[cookieName] != null)
+            {
+                cookie.Values.Add(m_RequestCookies[cookieName].Values);
+            }
             cookie.Values.Remove(index);
             if (!string.IsNullOrEmpty(domainName))
             {
@@ -247,12 +252,14 @@ namespace Obvafen.Framework.Web
                 return null;
             }
 
-            // UrlPathEncode leaves '_', '&' and '+' as they are, so they are escaped here; an
-            // unescaped '&' would split a multi-value entry in GetCookies, and a bare '+' would
-            // come back from UrlDecode as a space.
-            return HttpUtility.UrlPathEncode(input)
+            // UrlPathEncode leaves '%', '_', '&', '=' and '+' as they are, so they are escaped here;
+            // a bare '%' would be read by UrlDecode as the start of an escape, an unescaped '&' or
+            // '=' would split a multi-value entry in GetCookies, and a bare '+' would come back
+            // from UrlDecode as a space.
+            return HttpUtility.UrlPathEncode(input.Replace("%", "%25"))
                 .Replace("_", "%5F")
                 .Replace("&", "%26")
+                .Replace("=", "%3D")
                 .Replace("+", "%2B");
         }
 

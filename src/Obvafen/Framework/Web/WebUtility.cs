@@ -68,7 +68,7 @@ namespace Obvafen.Framework.Web
         /// <returns></returns>
         public static bool IsReferFrom(string pageFullUrl)
         {
-            if (string.IsNullOrEmpty(pageFullUrl))
+            if (string.IsNullOrWhiteSpace(pageFullUrl))
             {
                 return false;
             }
@@ -81,7 +81,7 @@ namespace Obvafen.Framework.Web
             }
 
             pageFullUrl = pageFullUrl.Trim().ToLower();
-            pageFullUrl = pageFullUrl.Substring(0, pageFullUrl.Length - 1);
+            pageFullUrl = pageFullUrl.TrimEnd('/');
 
             return referenceUrl.StartsWith(pageFullUrl);
         }
