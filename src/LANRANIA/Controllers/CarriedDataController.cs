@@ -24,7 +24,7 @@ namespace LANRANIA.Controllers
             try
             {
                  //   绑定小区信息
-                ViewData["AREA_CODE"] = new SelectList((System.Collections.IEnumerable)ActionCommon.ParamRelevanceCompanysDDList("ROOM_AREAS", "AREA_CODE", "AREA_NAME", " AND AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=" + Session["UserID"].ToString() + ")")
+                ViewData["AREA_CODE"] = new SelectList(ActionCommon.ParamRelevanceCompanysDDList("ROOM_AREAS", "AREA_CODE", "AREA_NAME", " AND AREA_CODE IN (SELECT AREA_CODE FROM POWER_AREA_ASSIGN WHERE OPER_ID=" + Session["UserID"].ToString() + ")")
                    , "Value", "Text");
             }
             catch (Exception ex)

@@ -137,8 +137,8 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int areaCode = int.Parse(((string)collection.GetValue("chtyCode").AttemptedValue).ToString());
-                return Josn.TableToJosnStore(IChargeTypeInfo.SeltChargeTypeInfo(areaCode));
+                int chtyCode = int.Parse(collection.GetValue("chtyCode").AttemptedValue.ToString());
+                return Josn.TableToJosnStore(IChargeTypeInfo.SeltChargeTypeInfo(chtyCode));
             }
             catch (Exception ex)
             {
@@ -157,8 +157,8 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int areaCode = int.Parse(((string)collection.GetValue("areaCode").AttemptedValue).ToString());
-                int chtyCode = int.Parse(((string)collection.GetValue("chtyCode").AttemptedValue).ToString());
+                int areaCode = int.Parse(collection.GetValue("areaCode").AttemptedValue.ToString());
+                int chtyCode = int.Parse(collection.GetValue("chtyCode").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltChargeItemInfo(areaCode, chtyCode));
             }
             catch (Exception ex)
@@ -178,7 +178,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int itemCode = int.Parse(((string)collection.GetValue("itemCode").AttemptedValue).ToString());
+                int itemCode = int.Parse(collection.GetValue("itemCode").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltChargePriceInfo(itemCode));
             }
             catch (Exception ex)
@@ -199,11 +199,11 @@ namespace LANRANIA.Controllers
             Result result = new Result();
             try
             {
-                int chtyCode = int.Parse(((string)collection.GetValue("chtyCode").AttemptedValue).ToString());
+                int chtyCode = int.Parse(collection.GetValue("chtyCode").AttemptedValue.ToString());
 
                 //收费项目信息
-                string chitCodeArray = ((string)collection.GetValue("chitCodeArray").AttemptedValue).ToString();
-                string chprCodeArray = ((string)collection.GetValue("chprCodeArray").AttemptedValue).ToString();
+                string chitCodeArray = collection.GetValue("chitCodeArray").AttemptedValue.ToString();
+                string chprCodeArray = collection.GetValue("chprCodeArray").AttemptedValue.ToString();
 
                 result = IChargeTypeInfo.ChargeTypeInfoSave(chtyCode, chitCodeArray, chprCodeArray);
             }
@@ -228,9 +228,9 @@ namespace LANRANIA.Controllers
             Result result = new Result();
             try
             {
-                int chtyCode = int.Parse(((string)collection.GetValue("CHTY_CODE").AttemptedValue).ToString());
-                int chitCode = int.Parse(((string)collection.GetValue("CHIT_CODE").AttemptedValue).ToString());
-                int chprCode = int.Parse(((string)collection.GetValue("CHPR_CODE").AttemptedValue).ToString());
+                int chtyCode = int.Parse(collection.GetValue("CHTY_CODE").AttemptedValue.ToString());
+                int chitCode = int.Parse(collection.GetValue("CHIT_CODE").AttemptedValue.ToString());
+                int chprCode = int.Parse(collection.GetValue("CHPR_CODE").AttemptedValue.ToString());
 
                 result = IChargeTypeInfo.SaveChargeTypeDetailInfo(chtyCode, chitCode, chprCode);
             }
@@ -257,8 +257,8 @@ namespace LANRANIA.Controllers
             {
                 //收费类别对象
                 BDU_CHARGE_TYPE BCTobj = new BDU_CHARGE_TYPE();
-                BCTobj.CHTY_NAME = HttpUtility.UrlDecode(((string)collection.GetValue("CHTY_NAME").AttemptedValue).ToString());
-                BCTobj.AREA_CODE = int.Parse(((string)collection.GetValue("AREA_CODE").AttemptedValue).ToString());
+                BCTobj.CHTY_NAME = HttpUtility.UrlDecode(collection.GetValue("CHTY_NAME").AttemptedValue.ToString());
+                BCTobj.AREA_CODE = int.Parse(collection.GetValue("AREA_CODE").AttemptedValue.ToString());
                 result = IChargeTypeInfo.SaveChargeTypeInfo<BDU_CHARGE_TYPE>(BCTobj);
 
             }
@@ -285,9 +285,9 @@ namespace LANRANIA.Controllers
             {
                 //收费类别对象
                 BDU_CHARGE_TYPE BCTobj = new BDU_CHARGE_TYPE();
-                BCTobj.CHTY_CODE = int.Parse(((string)collection.GetValue("CHTY_CODE").AttemptedValue).ToString());
-                BCTobj.CHTY_NAME = HttpUtility.UrlDecode(((string)collection.GetValue("CHTY_NAME").AttemptedValue).ToString());
-                BCTobj.AREA_CODE = int.Parse(((string)collection.GetValue("AREA_CODE").AttemptedValue).ToString());
+                BCTobj.CHTY_CODE = int.Parse(collection.GetValue("CHTY_CODE").AttemptedValue.ToString());
+                BCTobj.CHTY_NAME = HttpUtility.UrlDecode(collection.GetValue("CHTY_NAME").AttemptedValue.ToString());
+                BCTobj.AREA_CODE = int.Parse(collection.GetValue("AREA_CODE").AttemptedValue.ToString());
                 result = IChargeTypeInfo.EditChargeTypeInfo<BDU_CHARGE_TYPE>(BCTobj);
 
             }
@@ -313,7 +313,7 @@ namespace LANRANIA.Controllers
             try
             {
                 //收费类别主键
-                int chtyCode = int.Parse(((string)collection.GetValue("CHTY_CODE").AttemptedValue).ToString());
+                int chtyCode = int.Parse(collection.GetValue("CHTY_CODE").AttemptedValue.ToString());
                 result = IChargeTypeInfo.DelChargeTypeInfo(chtyCode);
 
             }
@@ -339,8 +339,8 @@ namespace LANRANIA.Controllers
             try
             {
                 //收费类别主键
-                int chtyCode = int.Parse(((string)collection.GetValue("CHTY_CODE").AttemptedValue).ToString());
-                string chitCode = ((string)collection.GetValue("CHIT_CODE").AttemptedValue).ToString();
+                int chtyCode = int.Parse(collection.GetValue("CHTY_CODE").AttemptedValue.ToString());
+                string chitCode = collection.GetValue("CHIT_CODE").AttemptedValue.ToString();
 
                 result = IChargeTypeInfo.DelChargeItemInfo(chtyCode, chitCode);
 
@@ -365,7 +365,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int roomId = int.Parse(((string)collection.GetValue("roomId").AttemptedValue).ToString());
+                int roomId = int.Parse(collection.GetValue("roomId").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltYetChargeAccounts(roomId));
             }
             catch (Exception ex)
@@ -385,7 +385,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int roomId = int.Parse(((string)collection.GetValue("roomId").AttemptedValue).ToString());
+                int roomId = int.Parse(collection.GetValue("roomId").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltNoChargeAccounts(roomId));
             }
             catch (Exception ex)
@@ -406,7 +406,7 @@ namespace LANRANIA.Controllers
             try
             {
                 // 账户类别ID
-                string accoCode = ((string)collection.GetValue("accoCode").AttemptedValue).ToString();
+                string accoCode = collection.GetValue("accoCode").AttemptedValue.ToString();
 
                 result = IChargeTypeInfo.ChargeAccountsAdd(accoCode);
 
@@ -431,7 +431,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int roomCode = int.Parse(((string)collection.GetValue("roomCode").AttemptedValue).ToString());
+                int roomCode = int.Parse(collection.GetValue("roomCode").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltExcessChargeAccounts(roomCode));
             }
             catch (Exception ex)
@@ -455,14 +455,14 @@ namespace LANRANIA.Controllers
                 string operCode = Session["UserID"].ToString();
 
                 //流水号
-                string accountSerialNumber = ((string)collection.GetValue("accountSerialNumber").AttemptedValue).ToString();
+                string accountSerialNumber = collection.GetValue("accountSerialNumber").AttemptedValue.ToString();
 
                 //“应存款”账户ID和值
-                string accoCodeAndDeposit = ((string)collection.GetValue("accoCodeAndDeposit").AttemptedValue).ToString();
+                string accoCodeAndDeposit = collection.GetValue("accoCodeAndDeposit").AttemptedValue.ToString();
                 string[] codeAndDeposit = accoCodeAndDeposit.Split(';');
 
                 //“结余款”账户ID和值
-                string accoCodeAndBalance = ((string)collection.GetValue("accoCodeAndBalance").AttemptedValue).ToString();
+                string accoCodeAndBalance = collection.GetValue("accoCodeAndBalance").AttemptedValue.ToString();
                 string[] codeAndBalance = accoCodeAndBalance.Split(';');
 
                 result = IChargeTypeInfo.SaveChargeAccountsPrestore(operCode, accountSerialNumber, codeAndDeposit, codeAndBalance);
@@ -496,9 +496,9 @@ namespace LANRANIA.Controllers
                 //销户流水号
                 string serialNumber = SystemConstSet.ACCOUNTTRANSFERFLAG + ActionCommon.CreateSerialNumber(Session["UserID"].ToString());
                 //账户类别ID
-                int accoCode = int.Parse(((string)collection.GetValue("accoCode").AttemptedValue).ToString());
+                int accoCode = int.Parse(collection.GetValue("accoCode").AttemptedValue.ToString());
                 //房屋ID
-                int roomCode = int.Parse(((string)collection.GetValue("roomCode").AttemptedValue).ToString());
+                int roomCode = int.Parse(collection.GetValue("roomCode").AttemptedValue.ToString());
 
                 result = IChargeTypeInfo.ChargeAccountClosing(operCode, serialNumber, accoCode, roomCode);
 
@@ -527,14 +527,14 @@ namespace LANRANIA.Controllers
                 string operCode = Session["UserID"].ToString();
 
                 //流水号
-                string accountSerialNumber = ((string)collection.GetValue("accountSerialNumber").AttemptedValue).ToString();
+                string accountSerialNumber = collection.GetValue("accountSerialNumber").AttemptedValue.ToString();
 
                 //“应存款”账户ID和值
-                string accoCodeAndDeposit = ((string)collection.GetValue("accoCodeAndDeposit").AttemptedValue).ToString();
+                string accoCodeAndDeposit = collection.GetValue("accoCodeAndDeposit").AttemptedValue.ToString();
                 string[] codeAndDeposit = accoCodeAndDeposit.Split(';');
 
                 //“结余款”账户ID和值
-                string accoCodeAndBalance = ((string)collection.GetValue("accoCodeAndBalance").AttemptedValue).ToString();
+                string accoCodeAndBalance = collection.GetValue("accoCodeAndBalance").AttemptedValue.ToString();
                 string[] codeAndBalance = accoCodeAndBalance.Split(';');
 
                 result = IChargeTypeInfo.BackChargeAccountsPrestore(operCode, accountSerialNumber, codeAndDeposit, codeAndBalance);
@@ -563,7 +563,7 @@ namespace LANRANIA.Controllers
             try
             {
                 //账户类别ID
-                string accoCode = ((string)collection.GetValue("accountOpenCode").AttemptedValue).ToString();
+                string accoCode = collection.GetValue("accountOpenCode").AttemptedValue.ToString();
 
                 result = IChargeTypeInfo.ChargeAccountInfoOpen(accoCode);
 
@@ -596,9 +596,9 @@ namespace LANRANIA.Controllers
                 //销户流水号
                 string serialNumber = SystemConstSet.ACCOUNTTRANSFERFLAG + ActionCommon.CreateSerialNumber(Session["UserID"].ToString());
                 //账户类别ID
-                string accoCode = ((string)collection.GetValue("accountCloseCode").AttemptedValue).ToString();
+                string accoCode = collection.GetValue("accountCloseCode").AttemptedValue.ToString();
                 //房屋ID
-                int roomCode = int.Parse(((string)collection.GetValue("roomCode").AttemptedValue).ToString());
+                int roomCode = int.Parse(collection.GetValue("roomCode").AttemptedValue.ToString());
 
                 result = IChargeTypeInfo.ChargeAccountInfoClose(operCode, serialNumber, accoCode, roomCode);
 
@@ -625,7 +625,7 @@ namespace LANRANIA.Controllers
             try
             {
                 //房屋ID集合
-                string roomCodeInfo = ((string)collection.GetValue("roomCodeInfo").AttemptedValue).ToString();
+                string roomCodeInfo = collection.GetValue("roomCodeInfo").AttemptedValue.ToString();
 
                 result = IChargeTypeInfo.ChargeAccountInfoListOpen(roomCodeInfo);
 
@@ -653,7 +653,7 @@ namespace LANRANIA.Controllers
                 Hashtable conditions = new Hashtable();
                 for (int i = 0; i < collection.AllKeys.Count(); i++)
                 {
-                    conditions.Add(collection.AllKeys[i], HttpUtility.UrlDecode(((string)collection.GetValue(collection.AllKeys[i]).AttemptedValue).ToString()));
+                    conditions.Add(collection.AllKeys[i], HttpUtility.UrlDecode(collection.GetValue(collection.AllKeys[i]).AttemptedValue.ToString()));
                 }
                 //操作员ID 提取过来
                 conditions.Add("OPERID", Session["UserID"].ToString());
@@ -676,7 +676,7 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                int areaCode = int.Parse(((string)collection.GetValue("areaCode").AttemptedValue).ToString());
+                int areaCode = int.Parse(collection.GetValue("areaCode").AttemptedValue.ToString());
                 return Josn.TableToJosnStore(IChargeTypeInfo.SeltAreaChargeType(areaCode));
             }
             catch (Exception ex)
@@ -696,9 +696,9 @@ namespace LANRANIA.Controllers
             Result result = new Result();
             try
             {
-                string roomCodeArray = ((string)collection.GetValue("roomCodeArray").AttemptedValue).ToString();//房间IDs
-                string chtyCode = ((string)collection.GetValue("chtyCode").AttemptedValue).ToString(); //收费类型ID
-                string objFlag = ((string)collection.GetValue("objFlag").AttemptedValue).ToString();//批量和单个的标识
+                string roomCodeArray = collection.GetValue("roomCodeArray").AttemptedValue.ToString();//房间IDs
+                string chtyCode = collection.GetValue("chtyCode").AttemptedValue.ToString(); //收费类型ID
+                string objFlag = collection.GetValue("objFlag").AttemptedValue.ToString();//批量和单个的标识
 
                 result = IChargeTypeInfo.SaveChargeTypeAssigner(roomCodeArray, chtyCode, objFlag);
             }

@@ -30,7 +30,7 @@ namespace LANRANIA.Controllers
             try
             {
 
-                ViewData["COTY_CODE"] = new SelectList((System.Collections.IEnumerable)ActionCommon.ParamRelevanceCompanysDDList("PARAM_COMPANY_TYPE", "COTY_CODE", "COTY_NAME", "")
+                ViewData["COTY_CODE"] = new SelectList(ActionCommon.ParamRelevanceCompanysDDList("PARAM_COMPANY_TYPE", "COTY_CODE", "COTY_NAME", "")
                     , "Value", "Text");
 
             }
@@ -47,10 +47,10 @@ namespace LANRANIA.Controllers
             try
             {
 
-                ViewData["COMP_CODE"] = new SelectList((System.Collections.IEnumerable)ActionCommon.ParamRelevanceCompanysDDList("ROOM_COMPANYS", "COMP_CODE", "COMP_NAME", "")
+                ViewData["COMP_CODE"] = new SelectList(ActionCommon.ParamRelevanceCompanysDDList("ROOM_COMPANYS", "COMP_CODE", "COMP_NAME", "")
                     , "Value", "Text");
 
-               ViewData["AREA_DEVELOPER"] = ViewData["AREA_SUPERVISOR"]=ViewData["AREA_BUILD"]= new SelectList((System.Collections.IEnumerable)ActionCommon.ParamRelevanceCompanysDDList("PARAM_RELEVANCE_COMPANYS", "RECO_CODE", "RECO_NAME", "")
+               ViewData["AREA_DEVELOPER"] = ViewData["AREA_SUPERVISOR"]=ViewData["AREA_BUILD"]= new SelectList(ActionCommon.ParamRelevanceCompanysDDList("PARAM_RELEVANCE_COMPANYS", "RECO_CODE", "RECO_NAME", "")
                     , "Value", "Text");
 
             }
