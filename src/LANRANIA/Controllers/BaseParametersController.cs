@@ -39,7 +39,7 @@ namespace LANRANIA.Controllers
             {
                 string sGroupValue=collection.GetValue("groupValue").AttemptedValue.ToString();
                 string strDropValue=collection.GetValue("strDropValue").AttemptedValue.ToString();
-                DataTable table = Bll.CommonBll.IBaseParameter.GetBaseParametersByXml("SYSTEM_PARAMETERS", sGroupValue, strDropValue);
+                DataTable table = Bll.CommonBll.IBaseParameter.GetBaseParametersByXml(App_Code.SystemConstSet.SYSTEM_PARAMETERS, sGroupValue, strDropValue);
                 return Common.Josn.TableToJosnStore(table);
             }
             catch (Exception ex)
@@ -61,7 +61,7 @@ namespace LANRANIA.Controllers
             {
                 string strParameters = collection.GetValue("strParametersValue").AttemptedValue.ToString();
                 List<SelectListItem> sellList = new List<SelectListItem>(); 
-                Dictionary<string, string> dictionary = Common.OperateXML.GetBaseParametersByGroupValue("SYSTEM_PARAMETERS", strParameters);
+                Dictionary<string, string> dictionary = Common.OperateXML.GetBaseParametersByGroupValue(App_Code.SystemConstSet.SYSTEM_PARAMETERS, strParameters);
                 foreach (KeyValuePair<string, string> arry in dictionary)
                 {
                     sellList.Add(new SelectListItem { Value = arry.Key, Text = arry.Value});
@@ -91,10 +91,10 @@ namespace LANRANIA.Controllers
                 string insertJson = collection.GetValue("insertJson").AttemptedValue.ToString();
                 int i = 0;
                 Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType("BDU.BaseParameters.BDU_" + strDropValue, false);
+                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + strDropValue, false);
                 object obj = Activator.CreateInstance(type, true);//加载类
  
-                Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue("SYSTEM_PARAMETERS", sGroupValue, strDropValue);
+                Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue(App_Code.SystemConstSet.SYSTEM_PARAMETERS, sGroupValue, strDropValue);
                 foreach (KeyValuePair<string, string> arryType in dictionaryPropertyType)
                 {
                     foreach (PropertyInfo info in type.GetProperties())
@@ -134,9 +134,9 @@ namespace LANRANIA.Controllers
                 string upJson = collection.GetValue("insertJson").AttemptedValue.ToString();
                 int j = 0;
                 Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType("BDU.BaseParameters.BDU_" + strupDropValue, false);
+                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + strupDropValue, false);
                 object obj = Activator.CreateInstance(type, true);
-                Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue("SYSTEM_PARAMETERS", squpValue, strupDropValue);
+                Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue(App_Code.SystemConstSet.SYSTEM_PARAMETERS, squpValue, strupDropValue);
                 foreach (KeyValuePair<string, string> arry in dictionaryPropertyType)
                 {
                     foreach (PropertyInfo info in type.GetProperties())
@@ -175,7 +175,7 @@ namespace LANRANIA.Controllers
                 string stableName = collection.GetValue("tableName").AttemptedValue.ToString();
                 string sPrimaryName = "";
                 Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType("BDU.BaseParameters.BDU_" + stableName, false);
+                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + stableName, false);
                 object obj = Activator.CreateInstance(type, true);
                 foreach (PropertyInfo info in obj.GetType().GetProperties())
                 {

@@ -208,7 +208,7 @@ namespace LANRANIA.Controllers
                 var areaCode = HttpUtility.UrlDecode(collection.GetValue("AREA_CODE").AttemptedValue.ToString());
                 var operId = Session["UserID"].ToString();
                 var indexPage = collection.GetValue("indexPage").AttemptedValue.ToString();
-                return Josn.TableToJosnForPage(IBuildingManage.GetRoomBuildingsInfo(areaCode, operId, int.Parse(indexPage), 15));
+                return Josn.TableToJosnForPage(IBuildingManage.GetRoomBuildingsInfo(areaCode, operId, int.Parse(indexPage), SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -492,7 +492,7 @@ namespace LANRANIA.Controllers
                     queryTerm.Add(collection.AllKeys[i], HttpUtility.UrlDecode(collection.GetValue(collection.AllKeys[i]).AttemptedValue.ToString()));
                 }
                 queryTerm.Add("OPERID", Session["UserID"].ToString());
-                return Josn.TableToJosnForPage(IBuildingManage.GetRoomsInfo(queryTerm, 15));
+                return Josn.TableToJosnForPage(IBuildingManage.GetRoomsInfo(queryTerm, SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -676,17 +676,17 @@ namespace LANRANIA.Controllers
                 var savePath = string.Empty;
                 if (Request.QueryString["imageType"].IndexOf("building") >= 0)
                 {
-                    savePath = Server.MapPath(@"/Content/Images/Building/");
+                    savePath = Server.MapPath(SystemConstSet.SAVEBUILDINGPICTUREPATH);
                     fileName = "imageName" + Request.QueryString["imageType"].ToString();
                 }
                 else if (Request.QueryString["imageType"].IndexOf("room") >= 0)
                 {
-                    savePath = Server.MapPath(@"/Content/Images/room/");
+                    savePath = Server.MapPath(SystemConstSet.SAVEROOMPICTUREPATH);
                     fileName = "imageName" + Request.QueryString["imageType"].ToString();
                 }
                 else if (Request.QueryString["imageType"].IndexOf("xq") >= 0)
                 {
-                    savePath = Server.MapPath(@"/Content/Images/xq/");
+                    savePath = Server.MapPath(SystemConstSet.SAVEPICTUREPATH);
                     fileName = "imageName" + Request.QueryString["imageType"].ToString();
                 }
                 foreach (string file in Request.Files)

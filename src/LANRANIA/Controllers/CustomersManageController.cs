@@ -146,7 +146,7 @@ namespace LANRANIA.Controllers
 
                 ht.Add("OPERID", Session["UserID"].ToString());
 
-                return Common.Josn.TableToJosnForPage(Bll.CommonBll.ICustomersManage.GetOwnersInfo(ht, 15));
+                return Common.Josn.TableToJosnForPage(Bll.CommonBll.ICustomersManage.GetOwnersInfo(ht, App_Code.SystemConstSet.PAGESIZE));
             }
             catch (Exception e)
             {
@@ -173,18 +173,18 @@ namespace LANRANIA.Controllers
                 PropertyInfo[] arrayPro = bduOwners.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("OWNERS_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_OWNERS + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(bduOwners, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("OWNERS_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(bduOwners, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_OWNERS + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
                 arrayPro = owner_people.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("PEOPLE_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_PEOPLE + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(owner_people, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("PEOPLE_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(owner_people, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_PEOPLE + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
@@ -219,18 +219,18 @@ namespace LANRANIA.Controllers
                 PropertyInfo[] arrayPro = bduOwners.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("OWNERS_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_OWNERS + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(bduOwners, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("OWNERS_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(bduOwners, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_OWNERS + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
                 arrayPro = owner_people.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("PEOPLE_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_PEOPLE + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(owner_people, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("PEOPLE_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(owner_people, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_PEOPLE + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
@@ -275,9 +275,9 @@ namespace LANRANIA.Controllers
                 arrayPro = owner_company.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("COMPANY_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_COMPANY + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(owner_company, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("COMPANY_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(owner_company, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_COMPANY + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
@@ -320,9 +320,9 @@ namespace LANRANIA.Controllers
                 arrayPro = owner_company.GetType().GetProperties();
                 foreach (PropertyInfo property in arrayPro)
                 {
-                    if (collection.GetValue("COMPANY_" + property.Name.ToUpper()) != null)
+                    if (collection.GetValue(App_Code.SystemConstSet.PREFIX_COMPANY + property.Name.ToUpper()) != null)
                     {
-                        property.SetValue(owner_company, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue("COMPANY_" + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
+                        property.SetValue(owner_company, App_Code.ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(App_Code.SystemConstSet.PREFIX_COMPANY + property.Name.ToUpper()).AttemptedValue.ToString()), property.PropertyType), null);
                     }
                 }
 
@@ -375,7 +375,7 @@ namespace LANRANIA.Controllers
 
                 ht.Add("OPERID", Session["UserID"].ToString());
 
-                return Common.Josn.TableToJosnForPage(Bll.CommonBll.ICustomersManage.GetOwnerJoinInfo(ht, 15));
+                return Common.Josn.TableToJosnForPage(Bll.CommonBll.ICustomersManage.GetOwnerJoinInfo(ht, App_Code.SystemConstSet.PAGESIZE));
             }
             catch (Exception e)
             {

@@ -80,7 +80,7 @@ namespace LANRANIA.Controllers
 
                 string indexPage=collection.GetValue("indexPage").AttemptedValue.ToString();
 
-                return Josn.TableToJosnForPage(CommonBll.ILittleQuarterInfo.GetParamRelevanceCompanysInfo(RECO_NAME, int.Parse(indexPage), 15));
+                return Josn.TableToJosnForPage(CommonBll.ILittleQuarterInfo.GetParamRelevanceCompanysInfo(RECO_NAME, int.Parse(indexPage), SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -104,7 +104,7 @@ namespace LANRANIA.Controllers
                 string AREA_NAME = System.Web.HttpUtility.UrlDecode(collection.GetValue("AREA_NAME").AttemptedValue.ToString());
                 string indexPage = collection.GetValue("indexPage").AttemptedValue.ToString();
                 string opr_id = Session["UserID"].ToString();
-                return Josn.TableToJosnForPage(CommonBll.ILittleQuarterInfo.GetRoomAreasInfo(AREA_NAME, opr_id, int.Parse(indexPage), 15));
+                return Josn.TableToJosnForPage(CommonBll.ILittleQuarterInfo.GetRoomAreasInfo(AREA_NAME, opr_id, int.Parse(indexPage), SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -251,7 +251,7 @@ namespace LANRANIA.Controllers
             {
                 BDU_ROOM_AREAS bru = new BDU_ROOM_AREAS();
 
-                string[] image = new string[4];
+                string[] image = new string[SystemConstSet.PHOTOCOUNT];
 
                 PropertyInfo[] propertyinfo = bru.GetType().GetProperties();
                 foreach (PropertyInfo item in propertyinfo)
@@ -268,7 +268,7 @@ namespace LANRANIA.Controllers
 
                 if (Request.Cookies[cookieName] != null)
                 {
-                    for (int i = 1; i <= 4; i++)
+                    for (int i = 1; i <= SystemConstSet.PHOTOCOUNT; i++)
                     {
                         if (Request.Cookies[cookieName].Value.Split('&').Length >= i)
                         {
@@ -326,7 +326,7 @@ namespace LANRANIA.Controllers
                 
                 string AREA_CODE = System.Web.HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
 
-                return Josn.TableToJosnStore(CommonBll.ILittleQuarterInfo.SeltRoomAreasPhoto(AREA_CODE, 4));
+                return Josn.TableToJosnStore(CommonBll.ILittleQuarterInfo.SeltRoomAreasPhoto(AREA_CODE, SystemConstSet.PHOTOCOUNT));
             }
             catch (Exception ex)
             {
@@ -352,7 +352,7 @@ namespace LANRANIA.Controllers
 
                 bru.AREA_CODE = int.Parse(collection.GetValue("rowId").AttemptedValue.ToString());
 
-                string[] image = new string[4];
+                string[] image = new string[SystemConstSet.PHOTOCOUNT];
                 PropertyInfo[] propertyinfo = bru.GetType().GetProperties();
                 foreach (PropertyInfo item in propertyinfo)
                 {
@@ -367,7 +367,7 @@ namespace LANRANIA.Controllers
 
                 if (Request.Cookies[cookieName] != null)
                 {
-                    for (int i = 1; i <= 4; i++)
+                    for (int i = 1; i <= SystemConstSet.PHOTOCOUNT; i++)
                     {
                         if (Request.Cookies[cookieName].Value.Split('&').Length >= i)
                         {

@@ -56,7 +56,7 @@ namespace LANRANIA.Controllers
                 htFormValue.Add("OPERID", Session["UserID"].ToString());
 
                 string indexPage = collection.GetValue("indexPage").AttemptedValue.ToString();
-                return Josn.TableToJosnForPage(Bll.CommonBll.IBllMeter.GetMeterAssignInfo(htFormValue, int.Parse(indexPage), 15));
+                return Josn.TableToJosnForPage(Bll.CommonBll.IBllMeter.GetMeterAssignInfo(htFormValue, int.Parse(indexPage), LANRANIA.App_Code.SystemConstSet.PAGESIZE));
 
             }
             catch (Exception ex)

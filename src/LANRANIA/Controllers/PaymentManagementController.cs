@@ -350,7 +350,7 @@ namespace LANRANIA.Controllers
             {
                 // 收费全部写入或全部不写：中途出错时已记的账单与已扣的账户都不留下
                 using TransactionScope scope = new TransactionScope();
-                string CHIN_SEIRAL = "11" + LANRANIA.App_Code.ActionCommon.CreateSerialNumber(Convert.ToString(Session["UserID"]));
+                string CHIN_SEIRAL = LANRANIA.App_Code.SystemConstSet.CHARGEFLAG + LANRANIA.App_Code.ActionCommon.CreateSerialNumber(Convert.ToString(Session["UserID"]));
                 DataTable dt_CHARGE_ACCOUNTS_DATA_ACCO_TYPE;
 
                 //计费信息

@@ -239,7 +239,7 @@ namespace LANRANIA.Controllers
                 string OPER_NAME = HttpUtility.UrlDecode(collection.GetValue("OPER_NAME").AttemptedValue.ToString());
                 string OPER_IS_USE = HttpUtility.UrlDecode(collection.GetValue("OPER_IS_USE").AttemptedValue.ToString());
                 string indexPage = collection.GetValue("indexPage").AttemptedValue.ToString();
-                return Common.Josn.TableToJosnForPage(ThisSatff.OperatorMethod.GetOperatorInfo(userId, userType, OPER_CODE, OPER_NAME, OPER_IS_USE, int.Parse(indexPage), 15));
+                return Common.Josn.TableToJosnForPage(ThisSatff.OperatorMethod.GetOperatorInfo(userId, userType, OPER_CODE, OPER_NAME, OPER_IS_USE, int.Parse(indexPage), SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -291,7 +291,7 @@ namespace LANRANIA.Controllers
                 }
 
                 //默认密码
-                ViewData["OPER_PW"] = "aaa111";
+                ViewData["OPER_PW"] = SystemConstSet.DAFAULT_PASS;
 
                 //区域配置表下拉菜单
                 if (Session["User_Type"].ToString() == "0")
@@ -360,7 +360,7 @@ namespace LANRANIA.Controllers
                 string powerAreaId = HttpUtility.UrlDecode(collection.GetValue("powerAreaId").AttemptedValue.ToString());
                 string powerRoleId = HttpUtility.UrlDecode(collection.GetValue("powerRoleId").AttemptedValue.ToString());
                 SaveOperator.OPER_PRAENT_ID = Session["UserID"].ToString();
-                SaveOperator.OPER_PW = Common.DEncrypt.DEncrypt.Encrypt("aaa111");
+                SaveOperator.OPER_PW = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DAFAULT_PASS);
                 SaveOperator.OPER_MARKET = HttpUtility.UrlDecode(collection.GetValue("OPER_MARKET").AttemptedValue.ToString());
 
                 rs = ThisSatff.OperatorMethod.SaveOperatorIndo(SaveOperator, powerAreaId, powerRoleId);
@@ -462,7 +462,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                string password = Common.DEncrypt.DEncrypt.Encrypt("aaa111");
+                string password = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DAFAULT_PASS);
                 rs = ThisSatff.OperatorMethod.OperatorInFoReset(rowId, password);
             }
             catch (Exception ex)
