@@ -7,11 +7,11 @@ namespace LANRANIA.App_Code
 {
     public class SystemConstSet
     {
-        public static string DBUPATH = AppDomain.CurrentDomain.BaseDirectory + "\\" + "bin" + "\\" + "BDU" + ".dll";
+        public static string BDUPATH = AppDomain.CurrentDomain.BaseDirectory + "\\" + "bin" + "\\" + "BDU" + ".dll";
 
         public const string SYSTEM_PARAMETERS = "SYSTEM_PARAMETERS";
 
-        public const string DBUBASEPARAMETERSNAME = "BDU.BaseParameters.BDU_";
+        public const string BDUBASEPARAMETERSNAME = "BDU.BaseParameters.BDU_";
 
         /// <summary>
         /// 列表分页条数
@@ -81,7 +81,7 @@ namespace LANRANIA.App_Code
         /// <summary>
         /// 默认密码（跟XML配置文件中的也要一样）
         /// </summary>
-        public const string DAFAULT_PASS = "aaa111";
+        public const string DEFAULT_PASS = "aaa111";
 
         /// <summary>
         /// 子页面中出现错误跳转的错误页面

@@ -90,8 +90,8 @@ namespace LANRANIA.Controllers
                 string strDropValue = collection.GetValue("strDropValue").AttemptedValue.ToString();
                 string insertJson = collection.GetValue("insertJson").AttemptedValue.ToString();
                 int i = 0;
-                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + strDropValue, false);
+                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.BDUPATH);
+                Type type = asb.GetType(App_Code.SystemConstSet.BDUBASEPARAMETERSNAME + strDropValue, false);
                 object obj = Activator.CreateInstance(type, true);//加载类
  
                 Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue(App_Code.SystemConstSet.SYSTEM_PARAMETERS, sGroupValue, strDropValue);
@@ -133,8 +133,8 @@ namespace LANRANIA.Controllers
                 string strupDropValue = collection.GetValue("strDropValue").AttemptedValue.ToString();
                 string upJson = collection.GetValue("insertJson").AttemptedValue.ToString();
                 int j = 0;
-                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + strupDropValue, false);
+                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.BDUPATH);
+                Type type = asb.GetType(App_Code.SystemConstSet.BDUBASEPARAMETERSNAME + strupDropValue, false);
                 object obj = Activator.CreateInstance(type, true);
                 Dictionary<string, string> dictionaryPropertyType = Common.OperateXML.GetBaseParametersByTypeValue(App_Code.SystemConstSet.SYSTEM_PARAMETERS, squpValue, strupDropValue);
                 foreach (KeyValuePair<string, string> arry in dictionaryPropertyType)
@@ -174,8 +174,8 @@ namespace LANRANIA.Controllers
                 string sDeValue = collection.GetValue("delId").AttemptedValue.ToString();
                 string stableName = collection.GetValue("tableName").AttemptedValue.ToString();
                 string sPrimaryName = "";
-                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.DBUPATH);
-                Type type = asb.GetType(App_Code.SystemConstSet.DBUBASEPARAMETERSNAME + stableName, false);
+                Assembly asb = Assembly.LoadFrom(App_Code.SystemConstSet.BDUPATH);
+                Type type = asb.GetType(App_Code.SystemConstSet.BDUBASEPARAMETERSNAME + stableName, false);
                 object obj = Activator.CreateInstance(type, true);
                 foreach (PropertyInfo info in obj.GetType().GetProperties())
                 {

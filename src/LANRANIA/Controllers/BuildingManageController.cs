@@ -458,13 +458,13 @@ namespace LANRANIA.Controllers
                     if (collection.GetValue(p.Name.ToUpper()) != null)
                         p.SetValue(roomsInfo, ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(p.Name.ToUpper()).AttemptedValue.ToString()), p.PropertyType));
                 }
-                var imageBuildName = "imageNameroom" + collection.GetValue("pageNumber").AttemptedValue.ToString();
-                if (Request.Cookies[imageBuildName] != null)
+                var imageRoomName = "imageNameroom" + collection.GetValue("pageNumber").AttemptedValue.ToString();
+                if (Request.Cookies[imageRoomName] != null)
                 {
                     for (int i = 1; i <= 4; i++)
                     {
-                        if (Request.Cookies[imageBuildName].Value.Split('&').Length >= i)
-                            imageName[i - 1] = Request.Cookies[imageBuildName].Value.Split('&')[i - 1];
+                        if (Request.Cookies[imageRoomName].Value.Split('&').Length >= i)
+                            imageName[i - 1] = Request.Cookies[imageRoomName].Value.Split('&')[i - 1];
                     }
                 }
                 result = IBuildingManage.AddRoomsInfo(roomsInfo, imageName);
@@ -554,13 +554,13 @@ namespace LANRANIA.Controllers
                     if (collection.GetValue(p.Name.ToUpper()) != null)
                         p.SetValue(roomsInfo, ActionCommon.ChangeType(HttpUtility.UrlDecode(collection.GetValue(p.Name.ToUpper()).AttemptedValue.ToString()), p.PropertyType));
                 }
-                var imageBuildName = "imageNameroom" + collection.GetValue("pageNumber").AttemptedValue.ToString();
-                if (Request.Cookies[imageBuildName] != null)
+                var imageRoomName = "imageNameroom" + collection.GetValue("pageNumber").AttemptedValue.ToString();
+                if (Request.Cookies[imageRoomName] != null)
                 {
                     for (int i = 1; i <= 4; i++)
                     {
-                        if (Request.Cookies[imageBuildName].Value.Split('&').Length >= i)
-                            imageName[i - 1] = Request.Cookies[imageBuildName].Value.Split('&')[i - 1];
+                        if (Request.Cookies[imageRoomName].Value.Split('&').Length >= i)
+                            imageName[i - 1] = Request.Cookies[imageRoomName].Value.Split('&')[i - 1];
                     }
                 }
                 result = IBuildingManage.EditRoomsInfo(roomsInfo, imageName);

@@ -43,13 +43,13 @@ namespace LANRANIA.Controllers
         /// <returns></returns>
         public String CarrryDataMethod(FormCollection collection)
         {
-            Result bd = new Result();
-            bd.Flag = false;
+            Result result = new Result();
+            result.Flag = false;
             try
             {
                 string AreaStr = string.Empty;
                 string date = string.Empty;
-                string carrydate = "0";
+                string roomIndex = "0";
                 string nochargevalue = "0";
                 if (collection.GetValue("areacode").AttemptedValue != null)
                 {
@@ -61,15 +61,15 @@ namespace LANRANIA.Controllers
                 }
                 if (collection.GetValue("value").AttemptedValue != null)
                 {
-                    carrydate = (collection.GetValue("value").AttemptedValue.ToString());
+                    roomIndex = (collection.GetValue("value").AttemptedValue.ToString());
                 }
                 if (collection.GetValue("nochargevalue") != null)
                 {
                     nochargevalue = (collection.GetValue("nochargevalue").AttemptedValue.ToString());
                 }
 
-                bd.Flag = CommonBll.IBLLCarriedData.ByidCarriedData(carrydate, date, AreaStr, nochargevalue);
-                return JsonConvert.SerializeObject(bd);
+                result.Flag = CommonBll.IBLLCarriedData.ByidCarriedData(roomIndex, date, AreaStr, nochargevalue);
+                return JsonConvert.SerializeObject(result);
             }
             catch (Exception e)
             {
@@ -79,11 +79,11 @@ namespace LANRANIA.Controllers
         }
         public ActionResult GetCarryCount(FormCollection collection)
         {
-            Result bb = new Result();
-            bb.Flag= false;
+            Result result = new Result();
+            result.Flag= false;
             try
             {
-                string GetCountOfhouseType="0";
+                string roomCount="0";
                 string AreaStr = string.Empty;
                 string date = string.Empty;
 
@@ -95,14 +95,14 @@ namespace LANRANIA.Controllers
                 {
                     date = (collection.GetValue("carrydate").AttemptedValue.ToString());
                 }
-                GetCountOfhouseType = CommonBll.IBLLCarriedData.Get_roomCount(AreaStr);
-              return  Json(new { totalCount = int.Parse(GetCountOfhouseType) });
+                roomCount = CommonBll.IBLLCarriedData.Get_roomCount(AreaStr);
+              return  Json(new { totalCount = int.Parse(roomCount) });
 
             }
             catch(Exception e)
             {
                 _logger.Error(string.Format("Method name is {0}", "CarrryDataMethod"), e);
-                return Json(bb);
+                return Json(result);
             }
 
         }

@@ -477,8 +477,8 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                string owne_code = collection.GetValue("OWJO_CODE").AttemptedValue.ToString();
-                return Common.Josn.TableToJosnStore(Bll.CommonBll.ICustomersManage.ReadOwnerJoinInfo(owne_code));
+                string owjo_code = collection.GetValue("OWJO_CODE").AttemptedValue.ToString();
+                return Common.Josn.TableToJosnStore(Bll.CommonBll.ICustomersManage.ReadOwnerJoinInfo(owjo_code));
             }
             catch (Exception e)
             {
@@ -530,9 +530,9 @@ namespace LANRANIA.Controllers
             Common.Result result = new Common.Result();
             try
             {
-                string result_owjo_code = collection.GetValue("OWJO_CODE").AttemptedValue.ToString();
-                string result_owne_code = collection.GetValue("OWNE_CODE").AttemptedValue.ToString();
-                result = Bll.CommonBll.ICustomersManage.OwnerJoinInfoDelt(result_owjo_code, result_owne_code);
+                string owjo_code = collection.GetValue("OWJO_CODE").AttemptedValue.ToString();
+                string owne_code = collection.GetValue("OWNE_CODE").AttemptedValue.ToString();
+                result = Bll.CommonBll.ICustomersManage.OwnerJoinInfoDelt(owjo_code, owne_code);
             }
             catch (Exception e)
             {
@@ -554,8 +554,8 @@ namespace LANRANIA.Controllers
         {
             try
             {
-                string result_owne_code = collection.GetValue("ROOM_CODE").AttemptedValue.ToString();
-                return Bll.CommonBll.ICustomersManage.OwnerJoinPresent(result_owne_code);
+                string room_code = collection.GetValue("ROOM_CODE").AttemptedValue.ToString();
+                return Bll.CommonBll.ICustomersManage.OwnerJoinPresent(room_code);
             }
             catch (Exception e)
             {

@@ -247,7 +247,7 @@ namespace LANRANIA.Controllers
             Common.PubConstant.ConnectionString);
             try
             {
-                result = OM.OperatorMethod.operPwCheck(Session["UserID"].ToString(), Common.DEncrypt.DEncrypt.Encrypt(App_Code.SystemConstSet.DAFAULT_PASS));
+                result = OM.OperatorMethod.operPwCheck(Session["UserID"].ToString(), Common.DEncrypt.DEncrypt.Encrypt(App_Code.SystemConstSet.DEFAULT_PASS));
             }
             catch (Exception ex)
             {

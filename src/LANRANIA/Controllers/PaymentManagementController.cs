@@ -675,11 +675,11 @@ namespace LANRANIA.Controllers
                 }
 
                 //退费操作执行时将收费状态设置成退费状态
-                DataTable dt_testttt = Bll.CommonBll.IPaymentManagement.CHARGE_FEE_DETAIL_DATA(CHIN_SEIRAL.ToString());
-                foreach (DataRow dr_testtt in dt_testttt.Rows)
+                DataTable dt_CHARGE_FEE_DETAIL_DATA = Bll.CommonBll.IPaymentManagement.CHARGE_FEE_DETAIL_DATA(CHIN_SEIRAL.ToString());
+                foreach (DataRow dr_FEE_DETAIL in dt_CHARGE_FEE_DETAIL_DATA.Rows)
                 {
-                    Bll.CommonBll.IPaymentManagement.CHARGE_FEE_UPDATE(dr_testtt["CHFE_ID"].ToString(), "0", "0", "4");
-                    Bll.CommonBll.IPaymentManagement.METER_DOSAGE_MEOD_STATUS_UPDATE(dr_testtt["MEDO_ID"].ToString(),"1");
+                    Bll.CommonBll.IPaymentManagement.CHARGE_FEE_UPDATE(dr_FEE_DETAIL["CHFE_ID"].ToString(), "0", "0", "4");
+                    Bll.CommonBll.IPaymentManagement.METER_DOSAGE_MEOD_STATUS_UPDATE(dr_FEE_DETAIL["MEDO_ID"].ToString(),"1");
                 }
                 //将账单设置为退费状态
                 Bll.CommonBll.IPaymentManagement.CHARGE_INFO_CHIN_TYPE("1", CHIN_SEIRAL.ToString());

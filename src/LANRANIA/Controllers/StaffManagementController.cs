@@ -13,7 +13,7 @@ namespace LANRANIA.Controllers
 
         #region 操作员管理模块
 
-        private StaffManagement.OperatorManagement ThisSatff = new StaffManagement.OperatorManagement(StaffManagement.OperatorManagement.DataLinkType.DataComponents, Common.PubConstant.ConnectionString.ToString());
+        private StaffManagement.OperatorManagement ThisStaff = new StaffManagement.OperatorManagement(StaffManagement.OperatorManagement.DataLinkType.DataComponents, Common.PubConstant.ConnectionString.ToString());
 
         #region 模块功能管理
 
@@ -27,7 +27,7 @@ namespace LANRANIA.Controllers
                 Node_ID = Request.Form["Node_ID"].Trim();
                 if (Node_ID.Trim() == "")
                 {
-                    NodeDataList = ThisSatff.FunctionMethod.FunctionList();
+                    NodeDataList = ThisStaff.FunctionMethod.FunctionList();
                 }
                 else
                 {
@@ -36,22 +36,22 @@ namespace LANRANIA.Controllers
                         Node_ID_Checkbox = Request.Form["Node_ID_Checkbox"].Trim();
                         if (Node_ID_Checkbox == "E")
                         {
-                            NodeDataList = ThisSatff.FunctionMethod.FunctionList(Node_ID.Trim(), true);
+                            NodeDataList = ThisStaff.FunctionMethod.FunctionList(Node_ID.Trim(), true);
                         }
                         else
                         {
-                            NodeDataList = ThisSatff.FunctionMethod.FunctionList(Node_ID.Trim(), false);
+                            NodeDataList = ThisStaff.FunctionMethod.FunctionList(Node_ID.Trim(), false);
                         }
                     }
                     catch
                     {
-                        NodeDataList = ThisSatff.FunctionMethod.FunctionList(Node_ID.Trim(), false);
+                        NodeDataList = ThisStaff.FunctionMethod.FunctionList(Node_ID.Trim(), false);
                     }
                 }
             }
             catch
             {
-                NodeDataList = ThisSatff.FunctionMethod.FunctionList();
+                NodeDataList = ThisStaff.FunctionMethod.FunctionList();
             }
             ViewData["ListCount"] = NodeDataList.Count.ToString();
             ViewData["ThisList"] = "";
@@ -75,7 +75,7 @@ namespace LANRANIA.Controllers
 
         public ActionResult Module_Add()
         {
-            ViewData["MAX"] = ThisSatff.FunctionMethod.Function_MAX() + 1;
+            ViewData["MAX"] = ThisStaff.FunctionMethod.Function_MAX() + 1;
             ViewData["ReturnMessage"] = "";
             ViewData["Page_Name"] = "Add";
             return View("Module_Page");
@@ -107,7 +107,7 @@ namespace LANRANIA.Controllers
             StaffManagement.Objects.Function ThisList = Function_Date();
             List<StaffManagement.Objects.Function> List = new List<StaffManagement.Objects.Function>();
             List.Add(ThisList);
-            StaffManagement.Objects.ReturnStatus DataStatus = ThisSatff.PublicMethods.Delete(StaffManagement.OperatorManagement.DataListType_Add_Del.FUNCTION, List);
+            StaffManagement.Objects.ReturnStatus DataStatus = ThisStaff.PublicMethods.Delete(StaffManagement.OperatorManagement.DataListType_Add_Del.FUNCTION, List);
             if (DataStatus.Status)
             {
                 ViewData["ReturnMessage"] = "删除成功";
@@ -129,7 +129,7 @@ namespace LANRANIA.Controllers
             {
                 List<StaffManagement.Objects.Function> List = new List<StaffManagement.Objects.Function>();
                 List.Add(ThisList);
-                StaffManagement.Objects.ReturnStatus DataStatus = ThisSatff.PublicMethods.Update(StaffManagement.OperatorManagement.DataListType_Update.FUNCTION, List);
+                StaffManagement.Objects.ReturnStatus DataStatus = ThisStaff.PublicMethods.Update(StaffManagement.OperatorManagement.DataListType_Update.FUNCTION, List);
                 if (DataStatus.Status)
                 {
                     ViewData["ReturnMessage"] = "修改成功";
@@ -156,7 +156,7 @@ namespace LANRANIA.Controllers
             {
                 List<StaffManagement.Objects.Function> List = new List<StaffManagement.Objects.Function>();
                 List.Add(ThisList);
-                StaffManagement.Objects.ReturnStatus DataStatus = ThisSatff.PublicMethods.Add(StaffManagement.OperatorManagement.DataListType_Add_Del.FUNCTION, List);
+                StaffManagement.Objects.ReturnStatus DataStatus = ThisStaff.PublicMethods.Add(StaffManagement.OperatorManagement.DataListType_Add_Del.FUNCTION, List);
                 if (DataStatus.Status)
                 {
                     ViewData["ReturnMessage"] = "保存成功，您可以继续添加新数据或关闭此窗口";
@@ -170,14 +170,14 @@ namespace LANRANIA.Controllers
             {
                 ViewData["ReturnMessage"] = "保存失败，填写数据不合法或为空";
             }
-            ViewData["MAX"] = ThisSatff.FunctionMethod.Function_MAX() + 1;
+            ViewData["MAX"] = ThisStaff.FunctionMethod.Function_MAX() + 1;
             ViewData["Page_Name"] = "Add";
             return View("Module_Page");
         }
 
         private void Module_PageData(string NODE_ID)
         {
-            List<StaffManagement.Objects.Function> ListInfo = ThisSatff.FunctionMethod.FunctionList(NODE_ID, false);
+            List<StaffManagement.Objects.Function> ListInfo = ThisStaff.FunctionMethod.FunctionList(NODE_ID, false);
             ViewData["FUNC_ID"] = ListInfo[0].FUNC_ID.ToString();
             ViewData["MENU_IS_USE"] = ListInfo[0].MENU_IS_USE.ToString();
             ViewData["MENU_SORT"] = ListInfo[0].MENU_SORT.ToString();
@@ -239,7 +239,7 @@ namespace LANRANIA.Controllers
                 string OPER_NAME = HttpUtility.UrlDecode(collection.GetValue("OPER_NAME").AttemptedValue.ToString());
                 string OPER_IS_USE = HttpUtility.UrlDecode(collection.GetValue("OPER_IS_USE").AttemptedValue.ToString());
                 string indexPage = collection.GetValue("indexPage").AttemptedValue.ToString();
-                return Common.Josn.TableToJosnForPage(ThisSatff.OperatorMethod.GetOperatorInfo(userId, userType, OPER_CODE, OPER_NAME, OPER_IS_USE, int.Parse(indexPage), SystemConstSet.PAGESIZE));
+                return Common.Josn.TableToJosnForPage(ThisStaff.OperatorMethod.GetOperatorInfo(userId, userType, OPER_CODE, OPER_NAME, OPER_IS_USE, int.Parse(indexPage), SystemConstSet.PAGESIZE));
             }
             catch (Exception ex)
             {
@@ -291,7 +291,7 @@ namespace LANRANIA.Controllers
                 }
 
                 //默认密码
-                ViewData["OPER_PW"] = SystemConstSet.DAFAULT_PASS;
+                ViewData["OPER_PW"] = SystemConstSet.DEFAULT_PASS;
 
                 //区域配置表下拉菜单
                 if (Session["User_Type"].ToString() == "0")
@@ -331,7 +331,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                return Common.Josn.TableToJosnStore(ThisSatff.OperatorMethod.SeltOperatorInForm(rowId));
+                return Common.Josn.TableToJosnStore(ThisStaff.OperatorMethod.SeltOperatorInForm(rowId));
             }
             catch (Exception ex)
             {
@@ -360,10 +360,10 @@ namespace LANRANIA.Controllers
                 string powerAreaId = HttpUtility.UrlDecode(collection.GetValue("powerAreaId").AttemptedValue.ToString());
                 string powerRoleId = HttpUtility.UrlDecode(collection.GetValue("powerRoleId").AttemptedValue.ToString());
                 SaveOperator.OPER_PRAENT_ID = Session["UserID"].ToString();
-                SaveOperator.OPER_PW = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DAFAULT_PASS);
+                SaveOperator.OPER_PW = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DEFAULT_PASS);
                 SaveOperator.OPER_MARKET = HttpUtility.UrlDecode(collection.GetValue("OPER_MARKET").AttemptedValue.ToString());
 
-                rs = ThisSatff.OperatorMethod.SaveOperatorIndo(SaveOperator, powerAreaId, powerRoleId);
+                rs = ThisStaff.OperatorMethod.SaveOperatorIndo(SaveOperator, powerAreaId, powerRoleId);
             }
             catch (Exception ex)
             {
@@ -394,7 +394,7 @@ namespace LANRANIA.Controllers
                 string powerRoleId = HttpUtility.UrlDecode(collection.GetValue("powerRoleId").AttemptedValue.ToString());
                 SaveOperator.OPER_MARKET = HttpUtility.UrlDecode(collection.GetValue("OPER_MARKET").AttemptedValue.ToString());
 
-                rs = ThisSatff.OperatorMethod.UpdataOperatorIndo(SaveOperator, powerAreaId, powerRoleId);
+                rs = ThisStaff.OperatorMethod.UpdataOperatorIndo(SaveOperator, powerAreaId, powerRoleId);
             }
             catch (Exception ex)
             {
@@ -417,7 +417,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                rs = ThisSatff.OperatorMethod.DeltOperatorInFo(rowId);
+                rs = ThisStaff.OperatorMethod.DeltOperatorInFo(rowId);
             }
             catch (Exception ex)
             {
@@ -439,7 +439,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                rs = ThisSatff.OperatorMethod.RowDataContentUse(rowId);
+                rs = ThisStaff.OperatorMethod.RowDataContentUse(rowId);
             }
             catch (Exception ex)
             {
@@ -462,8 +462,8 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                string password = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DAFAULT_PASS);
-                rs = ThisSatff.OperatorMethod.OperatorInFoReset(rowId, password);
+                string password = Common.DEncrypt.DEncrypt.Encrypt(SystemConstSet.DEFAULT_PASS);
+                rs = ThisStaff.OperatorMethod.OperatorInFoReset(rowId, password);
             }
             catch (Exception ex)
             {
@@ -490,10 +490,10 @@ namespace LANRANIA.Controllers
                 ViewData["ROLE_IS_USE"] = new SelectList(ActionCommon.SelectFromXml("SYSTEM_OPERATOR", "POWER_ROLES", "ROLE_IS_USE"), "Value", "Text");
 
                 //组织树
-                ViewData["Tree_Page"] = ThisSatff.RoleMethod.RoleInfoTree(Session["UserID"].ToString(), Session["User_Type"].ToString());
+                ViewData["Tree_Page"] = ThisStaff.RoleMethod.RoleInfoTree(Session["UserID"].ToString(), Session["User_Type"].ToString());
 
                 //操作员列表
-                List<StaffManagement.Objects.Operator> OperatorList = ThisSatff.OperatorMethod.OperatorAllList(Session["UserID"].ToString());
+                List<StaffManagement.Objects.Operator> OperatorList = ThisStaff.OperatorMethod.OperatorAllList(Session["UserID"].ToString());
                 ViewData["OperatorList"] = "";
                 int i = 0;
                 string type = string.Empty;
@@ -543,7 +543,7 @@ namespace LANRANIA.Controllers
             string RoleInfo=string.Empty;
             try
             {
-                List<StaffManagement.Objects.Role> RoleList = ThisSatff.RoleMethod.RoleAllList(Session["UserID"].ToString());
+                List<StaffManagement.Objects.Role> RoleList = ThisStaff.RoleMethod.RoleAllList(Session["UserID"].ToString());
                 foreach (StaffManagement.Objects.Role r in RoleList)
                 {
                     string roleIdArg = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(r.ROLE_ID.ToString()));
@@ -571,7 +571,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string roleId = HttpUtility.UrlDecode(collection.GetValue("rowId").AttemptedValue.ToString());
-                RoleList = ThisSatff.RoleMethod.RoleInfo(roleId);
+                RoleList = ThisStaff.RoleMethod.RoleInfo(roleId);
             }
             catch (Exception ex)
             {
@@ -598,7 +598,7 @@ namespace LANRANIA.Controllers
                 SaveRole.ROLE_NAME = HttpUtility.UrlDecode(collection.GetValue("roleName").AttemptedValue.ToString());
                 SaveRole.ROLE_IS_USE = HttpUtility.UrlDecode(collection.GetValue("roleIsUse").AttemptedValue.ToString());
 
-                rs = ThisSatff.RoleMethod.RoleInfoSave(SaveRole);
+                rs = ThisStaff.RoleMethod.RoleInfoSave(SaveRole);
             }
             catch (Exception ex)
             {
@@ -626,7 +626,7 @@ namespace LANRANIA.Controllers
                 SaveRole.ROLE_NAME = HttpUtility.UrlDecode(collection.GetValue("roleName").AttemptedValue.ToString());
                 SaveRole.ROLE_IS_USE = HttpUtility.UrlDecode(collection.GetValue("roleIsUse").AttemptedValue.ToString());
 
-                rs = ThisSatff.RoleMethod.RoleInfoEdit(SaveRole);
+                rs = ThisStaff.RoleMethod.RoleInfoEdit(SaveRole);
             }
             catch (Exception ex)
             {
@@ -647,7 +647,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string rowId = HttpUtility.UrlDecode(collection.GetValue("roleId").AttemptedValue.ToString());
-                return Common.Josn.TableToJosnStore(ThisSatff.RoleMethod.SeltRoleInfoId(rowId));
+                return Common.Josn.TableToJosnStore(ThisStaff.RoleMethod.SeltRoleInfoId(rowId));
             }
             catch (Exception ex)
             {
@@ -666,7 +666,7 @@ namespace LANRANIA.Controllers
             try
             {
                 string roleId = HttpUtility.UrlDecode(collection.GetValue("roleId").AttemptedValue.ToString());
-                return Common.Josn.TableToJosnStore(ThisSatff.RoleMethod.SeltOperatorId(roleId));
+                return Common.Josn.TableToJosnStore(ThisStaff.RoleMethod.SeltOperatorId(roleId));
             }
             catch (Exception ex)
             {
@@ -689,7 +689,7 @@ namespace LANRANIA.Controllers
                 string operatorInfo = HttpUtility.UrlDecode(collection.GetValue("operatorInfo").AttemptedValue.ToString()); 
                 string roleId=HttpUtility.UrlDecode(collection.GetValue("roleId").AttemptedValue.ToString());
 
-                rs = ThisSatff.RoleMethod.roleAllSave(roleInfo,operatorInfo,roleId);
+                rs = ThisStaff.RoleMethod.roleAllSave(roleInfo,operatorInfo,roleId);
             }
             catch (Exception ex)
             {

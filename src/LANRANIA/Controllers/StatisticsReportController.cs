@@ -192,16 +192,16 @@ namespace LANRANIA.Controllers
             }
             DataTable dt = null;
 
-            char[] abc = { Convert.ToChar("-") };
-            string[] cxy = E_TIME.Split(abc);
-            if (cxy[1] == "12")
+            char[] separator = { Convert.ToChar("-") };
+            string[] nextMonth = E_TIME.Split(separator);
+            if (nextMonth[1] == "12")
             {
-                cxy[0] = (Convert.ToInt32(cxy[0].ToString()) + 1).ToString();
-                cxy[1] = "1";
+                nextMonth[0] = (Convert.ToInt32(nextMonth[0].ToString()) + 1).ToString();
+                nextMonth[1] = "1";
             }
             else
             {
-                cxy[1] = (Convert.ToInt32(cxy[1].ToString()) + 1).ToString();
+                nextMonth[1] = (Convert.ToInt32(nextMonth[1].ToString()) + 1).ToString();
             }
 
             DataTable dt_Room = Bll.CommonBll.IStatisticsReport.ROOMS(TYPE.ToString(), CODE.ToString());
@@ -213,7 +213,7 @@ namespace LANRANIA.Controllers
                 foreach (DataRow dr_AC in dt_AC.Rows)
                 {
                     Balance_dt.Rows[0]["QC"] = (Convert.ToDouble(Balance_dt.Rows[0]["QC"].ToString()) + Convert.ToDouble(Bll.CommonBll.IStatisticsReport.Beginning_Balance(dr_AC["ACCO_CODE"].ToString(), S_TIME.ToString()).ToString())).ToString();
-                    Balance_dt.Rows[0]["QM"] = (Convert.ToDouble(Balance_dt.Rows[0]["QM"].ToString()) + Convert.ToDouble(Bll.CommonBll.IStatisticsReport.Beginning_Balance(dr_AC["ACCO_CODE"].ToString(), cxy[0].ToString() + "-" + cxy[1].ToString()).ToString())).ToString();
+                    Balance_dt.Rows[0]["QM"] = (Convert.ToDouble(Balance_dt.Rows[0]["QM"].ToString()) + Convert.ToDouble(Bll.CommonBll.IStatisticsReport.Beginning_Balance(dr_AC["ACCO_CODE"].ToString(), nextMonth[0].ToString() + "-" + nextMonth[1].ToString()).ToString())).ToString();
                 }
 
                 dt = Bll.CommonBll.IStatisticsReport.Sum_Data("0", "0", dr["ROOM_CODE"].ToString(), S_TIME, E_TIME);
@@ -358,22 +358,22 @@ namespace LANRANIA.Controllers
         public string Project_Report_List(string Type_D, string Type_List, string S_TIME, string E_TIME)
         {
             string Project_Report_List = "";
-            char[] abc = { Convert.ToChar("-") };
-            string[] cxy = E_TIME.Split(abc);
-            if (cxy[1] == "12")
+            char[] separator = { Convert.ToChar("-") };
+            string[] nextMonth = E_TIME.Split(separator);
+            if (nextMonth[1] == "12")
             {
-                cxy[0] = (Convert.ToInt32(cxy[0].ToString()) + 1).ToString();
-                cxy[1] = "1";
+                nextMonth[0] = (Convert.ToInt32(nextMonth[0].ToString()) + 1).ToString();
+                nextMonth[1] = "1";
             }
             else
             {
-                cxy[1] = (Convert.ToInt32(cxy[1].ToString()) + 1).ToString();
+                nextMonth[1] = (Convert.ToInt32(nextMonth[1].ToString()) + 1).ToString();
             }
             DataTable CHARGE_ITEM = Bll.CommonBll.IStatisticsReport.CHARGE_ITEM(Type_D, Type_List, S_TIME, E_TIME);
             foreach (DataRow dr in CHARGE_ITEM.Rows)
             {
                 Project_Report_List = Project_Report_List + "<tr><td>" + dr["CHIT_NAME"].ToString() + "</td>";
-                Project_Report_List = Project_Report_List + "<td>" + Bll.CommonBll.IStatisticsReport.Beginning_Balance(Type_D, Type_List, dr["CHIT_CODE"].ToString(), S_TIME.ToString()).ToString() + "</td><td>" + Bll.CommonBll.IStatisticsReport.Beginning_Balance(Type_D, Type_List, dr["CHIT_CODE"].ToString(), cxy[0].ToString() + "-" + cxy[1].ToString()).ToString() + "</td>";
+                Project_Report_List = Project_Report_List + "<td>" + Bll.CommonBll.IStatisticsReport.Beginning_Balance(Type_D, Type_List, dr["CHIT_CODE"].ToString(), S_TIME.ToString()).ToString() + "</td><td>" + Bll.CommonBll.IStatisticsReport.Beginning_Balance(Type_D, Type_List, dr["CHIT_CODE"].ToString(), nextMonth[0].ToString() + "-" + nextMonth[1].ToString()).ToString() + "</td>";
 
                 Project_Report_List = Project_Report_List + "<td>" + dr["CHFE_TOTAL"].ToString() + "</td><td>" + dr["CHFE_FACT_TOTAL"].ToString() + "</td><td>" + (Convert.ToDouble((dr["CHFE_TOTAL"].ToString() != "" ? dr["CHFE_TOTAL"].ToString() : "0").ToString()) - Convert.ToDouble((dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString())).ToString() + "</td>";
 
@@ -405,22 +405,22 @@ namespace LANRANIA.Controllers
         }
         public string Operator_Fee_Report_List(string S_TIME, string E_TIME)
         {
-            string Project_Report_List = "";
-            char[] abc = { Convert.ToChar("-") };
-            string[] cxy = E_TIME.Split(abc);
-            if (cxy[1] == "12")
+            string Operator_Report_List = "";
+            char[] separator = { Convert.ToChar("-") };
+            string[] nextMonth = E_TIME.Split(separator);
+            if (nextMonth[1] == "12")
             {
-                cxy[0] = (Convert.ToInt32(cxy[0].ToString()) + 1).ToString();
-                cxy[1] = "1";
+                nextMonth[0] = (Convert.ToInt32(nextMonth[0].ToString()) + 1).ToString();
+                nextMonth[1] = "1";
             }
             else
             {
-                cxy[1] = (Convert.ToInt32(cxy[1].ToString()) + 1).ToString();
+                nextMonth[1] = (Convert.ToInt32(nextMonth[1].ToString()) + 1).ToString();
             }
-            DataTable CHARGE_ITEM = Bll.CommonBll.IStatisticsReport.Operator_Fee_Report(S_TIME.ToString() + "-01", cxy[0].ToString() + "-" + cxy[1].ToString() + "-01");
-            foreach (DataRow dr in CHARGE_ITEM.Rows)
+            DataTable OPERATOR_FEE = Bll.CommonBll.IStatisticsReport.Operator_Fee_Report(S_TIME.ToString() + "-01", nextMonth[0].ToString() + "-" + nextMonth[1].ToString() + "-01");
+            foreach (DataRow dr in OPERATOR_FEE.Rows)
             {
-                Project_Report_List = Project_Report_List + "<tr><td>" + (dr["OPER_NAME"].ToString() != "" ? dr["OPER_NAME"].ToString() : "").ToString() + "</td>\r\n                                                        " +
+                Operator_Report_List = Operator_Report_List + "<tr><td>" + (dr["OPER_NAME"].ToString() != "" ? dr["OPER_NAME"].ToString() : "").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_TOTAL"].ToString() != "" ? dr["CHFE_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
                                                         "<td>" + (dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() != "" ? dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() : "0").ToString() + "</td>\r\n                                                        " +
@@ -431,7 +431,7 @@ namespace LANRANIA.Controllers
                                                         "<td>" + (Convert.ToDouble((dr["J_CHIN_FACT_TOTAL"].ToString() != "" ? dr["J_CHIN_FACT_TOTAL"].ToString() : "0").ToString()) - (Convert.ToDouble((dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() != "" ? dr["CHFE_USE_ACCOUNT_TOTAL"].ToString() : "0").ToString()) + Convert.ToDouble((dr["CHFE_FACT_TOTAL"].ToString() != "" ? dr["CHFE_FACT_TOTAL"].ToString() : "0").ToString()))).ToString() + "</td></tr>";
 
             }
-            return Project_Report_List;
+            return Operator_Report_List;
         }
         #endregion
 

@@ -33,7 +33,7 @@ namespace LANRANIA.TempForm
         /// <param name="e"></param>
         protected void Button1_Click(object sender, System.EventArgs e)
         {
-            bool FailType=true;
+            bool success=true;
             string monthdate="2010-07";
             BLL_CarriedData bll = new BLL_CarriedData();
             ArrayList roomlist = new ArrayList();
@@ -43,9 +43,9 @@ namespace LANRANIA.TempForm
             for (int i = 0; i < temp.Count; i++)
             {
                 string roomno = temp[i].ToString();
-                FailType=bll.CarriedData(roomno, monthdate) && FailType;
+                success=bll.CarriedData(roomno, monthdate) && success;
             }
-            if (FailType)
+            if (success)
                 MessageBox.Show(this, "结转成功");
             else
                 MessageBox.Show(this, "结转失败,详情查看日志");
