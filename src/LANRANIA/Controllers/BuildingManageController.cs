@@ -626,10 +626,8 @@ namespace LANRANIA.Controllers
             try
             {
                 //小区信息
-                BDU_ROOMAREA roomAreaInfo = new BDU_ROOMAREA();
-                BDU_ROOMCOUNT roomCountInfo = new BDU_ROOMCOUNT();
-                roomAreaInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<BDU_ROOMAREA>(collection.GetValue("roomArea").AttemptedValue.ToString());
-                roomCountInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<BDU_ROOMCOUNT>(collection.GetValue("roomCount").AttemptedValue.ToString());
+                BDU_ROOMAREA roomAreaInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<BDU_ROOMAREA>(collection.GetValue("roomArea").AttemptedValue.ToString());
+                BDU_ROOMCOUNT roomCountInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<BDU_ROOMCOUNT>(collection.GetValue("roomCount").AttemptedValue.ToString());
                 List<BDU_ROOMCONTENT> roomContentInfo = Newtonsoft.Json.JsonConvert.DeserializeObject<List<BDU_ROOMCONTENT>>(collection.GetValue("roomContent").AttemptedValue.ToString());
                 result = IBuildingManage.RoomSpeedBuildMake(roomAreaInfo, roomCountInfo, roomContentInfo);
             }

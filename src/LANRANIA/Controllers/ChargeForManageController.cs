@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using System.Text;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.UI;
@@ -206,8 +205,7 @@ namespace LANRANIA.Controllers
         {
             Common.Result result = new Common.Result();
             result.Flag = false;
-            string chpr_code = string.Empty;//价格类型编码
-            chpr_code = collection.GetValue("chpr_code").AttemptedValue.ToString();
+            string chpr_code = collection.GetValue("chpr_code").AttemptedValue.ToString();//价格类型编码
 
             try
             {
@@ -328,8 +326,7 @@ namespace LANRANIA.Controllers
                 }
                 obj.CHIT_CODE = chitCode;
 
-                int chprCode = 0;
-                chprCode = Bll.CommonBll.IChargeItemInfo.GetMaxID("[CHPR_CODE]", "[CHARGE_PRICE]");//获取价格编号
+                int chprCode = Bll.CommonBll.IChargeItemInfo.GetMaxID("[CHPR_CODE]", "[CHARGE_PRICE]");//获取价格编号
                 obj.CHPR_CODE = chprCode;//价格编码
 
                 string chprName = string.Empty;
@@ -380,7 +377,6 @@ namespace LANRANIA.Controllers
 
                 if (obj.CHPR_TYPE == 1)
                 {
-                    BDU.ChargeForManage.BDU_PARAM_PROPERTY_PRICE_TYPE obj_property = new BDU.ChargeForManage.BDU_PARAM_PROPERTY_PRICE_TYPE();
                     int prpt_code = 0;
                     if (collection.GetValue("property") != null && collection.GetValue("property").AttemptedValue.Length > 0)
                     {
@@ -391,9 +387,7 @@ namespace LANRANIA.Controllers
 
                 List<BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL> listDetails = new List<BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL>();
                 BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj_OPPR = new BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL();
-                StringBuilder strSql = new StringBuilder();
-                int id = 0;
-                id = Bll.CommonBll.IChargeItemInfo.GetMaxID("OPPR_ID", "CHARGE_PRICE_DETAIL");
+                int id = Bll.CommonBll.IChargeItemInfo.GetMaxID("OPPR_ID", "CHARGE_PRICE_DETAIL");
                 obj.List_PriceDetails = listDetails;
                 if (obj.CHPR_TYPE == 1)
                 {
@@ -412,20 +406,17 @@ namespace LANRANIA.Controllers
                     }
 
                     int i = 0;
-                    foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj1 in obj.List_PriceDetails)
+                    foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL detail in obj.List_PriceDetails)
                     {
-                        BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj2 = obj1;
-                        
-                        obj2.OPPR_ID = id + i;
-                        obj2.CHPR_CODE = chprCode;
+                        detail.OPPR_ID = id + i;
+                        detail.CHPR_CODE = chprCode;
                         i++;
                     }
                 }
 
-                foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj1 in obj.List_PriceDetails)
+                foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL detail in obj.List_PriceDetails)
                 {
-                    BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj2 = obj1;
-                    obj2.OPPR_IS_USE = 1;
+                    detail.OPPR_IS_USE = 1;
                 }
 
                 return Json(Bll.CommonBll.IChargeItemInfo.AddChargeItemPrice(obj)); //新增计费项目价格
@@ -520,9 +511,7 @@ namespace LANRANIA.Controllers
 
                 List<BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL> listDetails = new List<BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL>();
                 BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj_OPPR = new BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL();
-                StringBuilder strSql = new StringBuilder();
-                int ID_old = 0;
-                ID_old = Bll.CommonBll.IChargeItemInfo.GetMaxID("OPPR_ID", "CHARGE_PRICE_DETAIL");
+                int ID_old = Bll.CommonBll.IChargeItemInfo.GetMaxID("OPPR_ID", "CHARGE_PRICE_DETAIL");
                 if (obj.CHPR_TYPE == 1)
                 {
                     obj_OPPR.OPPR_PRICE_TYPE = 15;//系统属性里面的类型
@@ -541,18 +530,16 @@ namespace LANRANIA.Controllers
                     }
 
                     int i = 0;
-                    foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj1 in obj.List_PriceDetails)
+                    foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL detail in obj.List_PriceDetails)
                     {
-                        BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj2 = obj1;
-                        obj2.OPPR_ID = ID_old + i;
+                        detail.OPPR_ID = ID_old + i;
                         i++;
                     }
                 }
 
-                foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj1 in obj.List_PriceDetails)
+                foreach (BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL detail in obj.List_PriceDetails)
                 {
-                    BDU.ChargeForManage.BDU_CHARGE_PRICE_DETAIL obj2 = obj1;
-                    obj2.OPPR_IS_USE = 1;
+                    detail.OPPR_IS_USE = 1;
                 }
                 return Json(Bll.CommonBll.IChargeItemInfo.UpdateChargeItemPrice(obj)); //修改计费项目价格
             }
@@ -585,8 +572,7 @@ namespace LANRANIA.Controllers
                     priceCode = int.Parse(priceCodeStr);
                 }
 
-                BDU.ChargeForManage.BDU_CHARGE_PRICE chargePrice = new BDU.ChargeForManage.BDU_CHARGE_PRICE();
-                chargePrice = Bll.CommonBll.IChargeItemInfo.GetBDU_CHARGE_PRICEByID(priceCode.ToString());//获取计费项目价格
+                BDU.ChargeForManage.BDU_CHARGE_PRICE chargePrice = Bll.CommonBll.IChargeItemInfo.GetBDU_CHARGE_PRICEByID(priceCode.ToString());//获取计费项目价格
 
                 //计费项目价格
                 string strjson = Newtonsoft.Json.JsonConvert.SerializeObject(chargePrice);//将对象转换成json格式

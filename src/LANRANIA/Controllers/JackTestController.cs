@@ -50,7 +50,6 @@ namespace LANRANIA.Controllers
 
         public ActionResult List_Two()
         {
-            List<BDU_PARAM_ROOM_TYPE> entList = GetEntitys();
             return View();
         }
 

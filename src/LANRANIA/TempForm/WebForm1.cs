@@ -36,10 +36,7 @@ namespace LANRANIA.TempForm
             bool success=true;
             string monthdate="2010-07";
             BLL_CarriedData bll = new BLL_CarriedData();
-            ArrayList roomlist = new ArrayList();
-            ArrayList temp = new ArrayList();
-            
-            temp = bll.Get_RoomList("7");
+            ArrayList temp = bll.Get_RoomList("7");
             for (int i = 0; i < temp.Count; i++)
             {
                 string roomno = temp[i].ToString();
