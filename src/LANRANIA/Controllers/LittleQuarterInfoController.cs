@@ -301,10 +301,10 @@ namespace LANRANIA.Controllers
             try
             {
 
-                BDU_ROOM_AREAS bpr = new BDU_ROOM_AREAS();
-                bpr.AREA_CODE = int.Parse(collection.GetValue("rowId").AttemptedValue.ToString());
+                BDU_ROOM_AREAS bru = new BDU_ROOM_AREAS();
+                bru.AREA_CODE = int.Parse(collection.GetValue("rowId").AttemptedValue.ToString());
 
-                return Josn.TableToJosnStore(CommonBll.ILittleQuarterInfo.SeltLittleQuarterInfoByType<BDU_ROOM_AREAS>(bpr));
+                return Josn.TableToJosnStore(CommonBll.ILittleQuarterInfo.SeltLittleQuarterInfoByType<BDU_ROOM_AREAS>(bru));
             }
             catch (Exception ex)
             {
